@@ -64,7 +64,7 @@ namespace GameEditorPlugin.Win32.BattleClient
         {
             var edata = zed.Data;
             mLocalBounds = new RectangleF(-edata.W / 2, -edata.H / 2, edata.W, edata.H);
-            mIsRect = edata.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Rect;
+            mIsRect = edata.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Rectangle;
             LayerFlag = zed;
         }
 
@@ -85,11 +85,11 @@ namespace GameEditorPlugin.Win32.BattleClient
             if (LayerFlag.Enable && data.Blockable)
             {
                 SolidBrush db = new SolidBrush(Color.FromArgb(128, pen.Color));
-                if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Rect)
+                if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Rectangle)
                 {
                     g.FillRectangle(db, -data.W / 2, -data.H / 2, data.W, data.H);
                 }
-                else if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Ellipse)
+                else if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Incircle)
                 {
                     g.FillEllipse(db, -data.W / 2, -data.H / 2, data.W, data.H);
                 }
@@ -102,11 +102,11 @@ namespace GameEditorPlugin.Win32.BattleClient
                     DrawingUtils.FillLineRect(g, db, bl.p.X, bl.p.Y, bl.q.X, bl.q.Y, wide);
                 }
             }
-            if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Rect)
+            if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Rectangle)
             {
                 g.DrawRectangle(pen, -data.W / 2, -data.H / 2, data.W, data.H);
             }
-            else if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Ellipse)
+            else if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Incircle)
             {
                 g.DrawEllipse(pen, -data.W / 2, -data.H / 2, data.W, data.H);
             }

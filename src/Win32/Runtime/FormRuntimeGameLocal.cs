@@ -36,6 +36,7 @@ namespace GameEditorPlugin.Win32.Runtime
         private bool step1 = false;
         private RuntimeGameLocal world;
         private bool recorder;
+        private int actorTemplateID;
         private ConsoleOutput console;
         private long lastUpdateTimeMS;
         private float mouseX;
@@ -130,8 +131,9 @@ namespace GameEditorPlugin.Win32.Runtime
             
 
         }
-        public FormRuntimeGameLocal(DirectoryInfo data_dir, int sceneID, bool recorder = false) 
+        public FormRuntimeGameLocal(DirectoryInfo data_dir, int sceneID, bool recorder = false, int actorTemplateID = 0) 
         {
+            this.actorTemplateID = actorTemplateID;
             this.dataDir = data_dir;
             this.sceneID = sceneID;
 			
@@ -210,7 +212,7 @@ namespace GameEditorPlugin.Win32.Runtime
                     };
                 }
 
-				world = new RuntimeGameLocal(data_gamecfg, sceneID, zoneRec);
+				world = new RuntimeGameLocal(data_gamecfg, sceneID, zoneRec, actorTemplateID);
                 world.GenShowItems(this.toolStripDropDownButton1);
                 world.Layer.LayerInit += this.Layer_LayerInit;
                 world.Layer.ActorAdded += this.Layer_ActorAdded;

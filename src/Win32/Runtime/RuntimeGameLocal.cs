@@ -19,8 +19,14 @@ namespace GameEditorPlugin.Win32.Runtime
             private set;
         }
         private EditorScene zone;
-        public RuntimeGameLocal(EditorTemplates templates, int scene_id, BattleRecorder recorder)
+        private int actorTemplateID;
+        /// <summary>
+        /// A non-zero actorTemplateID plays with that template in place of the start region's
+        /// TestActorTemplateID.
+        /// </summary>
+        public RuntimeGameLocal(EditorTemplates templates, int scene_id, BattleRecorder recorder, int actorTemplateID = 0)
         {
+            this.actorTemplateID = actorTemplateID;
             // This is set before the battle is created below.
             EnvironmentVar.ALWAYS_SYNC_ENVIRONMENT_VAR = true;
             ShowHP = true;
@@ -62,7 +68,7 @@ namespace GameEditorPlugin.Win32.Runtime
         private void initStartRegion(RegionData startRegion)
         {
             PlayerStartAbilityData ability = startRegion.GetAbilityOf<PlayerStartAbilityData>();
-            int templateID = ability.TestActorTemplateID;
+            int templateID = actorTemplateID != 0 ? actorTemplateID : ability.TestActorTemplateID;
             CommonAI.Zone.UnitInfo info = Templates.Templates.getUnit(templateID);
             if (info != null)
             {
