@@ -26,6 +26,21 @@ namespace CommonLang.Vector
         }
     }
 
+    /// <summary>A circle: centre (x, y), radius r.</summary>
+    public class Round
+    {
+        public float x;
+        public float y;
+        public float r;
+    }
+
+    /// <summary>A sector of a circle: centred on direction (radians), spreading angle_range in all (half on each side).</summary>
+    public class Fan : Round
+    {
+        public float direction;
+        public float angle_range;
+    }
+
     public static class MathVector
     {
         /// <summary>Moves the point by distance along the angle (radians).</summary>

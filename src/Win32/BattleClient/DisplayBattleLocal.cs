@@ -6,6 +6,7 @@ namespace GameEditorPlugin.Win32.BattleClient
 {
     public class DisplayBattleLocal<T> : DisplayLayerWorld where T : BattleLocal
     {
+        public T Battle { get { return (T)Client; } }
 
         public override void InitClient(AbstractBattle client)
         {

@@ -2,7 +2,6 @@
 namespace GameEditorPlugin.Win32.BattleClient
 {
     using CommonAI.Zone;
-    using CommonAI.Zone.AI;
     using CommonAI.ZoneClient;
     using CommonFroms.Drawing;
     using CommonLang;

@@ -1,7 +1,6 @@
 #if !NO_CODES
 namespace GameEditorPlugin.Win32.BattleClient
 {
-    using CommonAI.Script.Win32;
     using CommonAI.Zone;
     using CommonAI.ZoneClient;
     using CommonFroms.Drawing;

@@ -8,13 +8,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CommonAI.Scene.Display;
-using CommonAI.Scene.Display.Actors;
 using CommonLang.Vector;
-using GameEditorPlugin.Win32.Editor.Display;
-using CommonAI.Scene;
 using CommonAI.Zone;
-using CommonAI.Script.ScriptTrigger;
 
 namespace GameEditorPlugin.Win32.Editor
 {
@@ -329,7 +324,7 @@ namespace GameEditorPlugin.Win32.Editor
                     }
                     else if (LastBrush.Brush == MsgSetTerrainBrush.BrushType.Square)
                     {
-                        world.ForEachTerrainRectangle(wx, wy, LastBrush.Size, LastBrush.Size, (t, ix, iy) => {
+                        world.ForEachTerrainRectangle(wx, wy, LastBrush.Size * world.CellW, LastBrush.Size * world.CellH, (t, ix, iy) => {
                             g.FillRectangle(brush, ix * ww, iy * wh, ww, wh);
                         });
                     }
@@ -669,7 +664,7 @@ namespace GameEditorPlugin.Win32.Editor
             }
             else if (LastBrush.Brush == MsgSetTerrainBrush.BrushType.Square)
             {
-                world.FillTerrainRectangle(wx, wy, LastBrush.Size, LastBrush.Size, argb);
+                world.FillTerrainRectangle(wx, wy, LastBrush.Size * world.CellW, LastBrush.Size * world.CellH, argb);
             }
 
             // Flushes after every stroke step, so the editor gets cell changes on each mouse event

@@ -162,10 +162,11 @@ namespace GameEditorPlugin.Win32.Editor
         }
         public void RenameObject(MsgRenameObject msg)
         {
-            EditorObject obj = this.objectes.Get(msg.SrcName);
+            EditorObject obj = this.objectes.RemoveByKey(msg.SrcName);
             if (obj != null)
             {
                 obj.Name = msg.DstName;
+                this.objectes.Put(obj.Name, obj);
             }
         }
         public void RemoveObject(MsgRemoveObject msg)
@@ -256,7 +257,7 @@ namespace GameEditorPlugin.Win32.Editor
             // one, the new object takes over the selection.
             var last = this.objectes.RemoveByKey(obj.Name);
             this.objectes.Add(obj.Name, obj);
-            if (this.SelectedObject == last)
+            if (last != null && this.SelectedObject == last)
             {
                 this.SelectedObject = obj;
                 obj.Selected = true;

@@ -7,7 +7,6 @@ using CommonAI.Zone.ZoneEditor;
 using CommonAI.Zone.Replay;
 using CommonAIClient.Client;
 using CommonLang;
-using CommonLang.IO;
 using GameEditorPlugin.Win32.BattleClient;
 using Microsoft.Win32;
 using System.Windows.Forms;

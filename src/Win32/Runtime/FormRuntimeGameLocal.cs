@@ -1,4 +1,3 @@
-using CommonAI.App.Basic;
 using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
 using System;
@@ -9,7 +8,6 @@ using System.Linq;
 using System.Windows.Forms;
 using GameEditorPlugin.Win32.BattleClient;
 using CommonAI.ZoneClient.Agent;
-using CommonLang.IO;
 using CommonFroms.Utils;
 using System.IO;
 using CommonAIClient.Client;

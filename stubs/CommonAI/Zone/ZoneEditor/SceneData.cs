@@ -43,6 +43,8 @@ namespace CommonAI.Zone.ZoneEditor
         }
     }
 
+    [XmlInclude(typeof(UnitData)), XmlInclude(typeof(ItemData)), XmlInclude(typeof(RegionData)), XmlInclude(typeof(PointData)),
+     XmlInclude(typeof(DecorationData)), XmlInclude(typeof(AreaData))]
     public abstract class SceneObjectData
     {
         public string Name;
@@ -68,6 +70,7 @@ namespace CommonAI.Zone.ZoneEditor
 
     public class RegionData : SceneObjectData
     {
+        [XmlType("RegionShape")]
         public enum Shape { Rectangle, Incircle, Strip }
         public Shape RegionType;
         public float W;
@@ -105,6 +108,7 @@ namespace CommonAI.Zone.ZoneEditor
 
     public class DecorationData : SceneObjectData
     {
+        [XmlType("DecorationShape")]
         public enum Shape { Rectangle, Incircle, Strip }
         public Shape RegionType;
         public float W;
