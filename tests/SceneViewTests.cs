@@ -199,8 +199,9 @@ public class SceneViewTests
 
         d.Send(new MsgSetTerrainBrush { Brush = MsgSetTerrainBrush.BrushType.Square, Size = 2, ARGB = Red });
         d.Click(96, 96);
+        Assert.Equal(9, d.Last<RspZoneFlagBathChanged>().Flags.Count);
         Assert.Equal(Red, d.Zone.TerrainMatrix[5, 5]);
-        Assert.Equal(Red, d.Zone.TerrainMatrix[6, 6]);
+        Assert.Equal(Red, d.Zone.TerrainMatrix[7, 7]);
 
         d.Key(Keys.PageUp);
         Assert.Equal(3, d.Last<RspTerrainBrushChanged>().Size);
