@@ -228,7 +228,7 @@ public class PlayTests
             var panel = form.BattlePanel;
             Assert.True(TestData.Pump(() => panel.BattleClient.Actor != null && panel.DisplayActor != null));
             var battle = (BattleServerPlay)panel.BattleClient;
-            var unit = battle.Server.Zone.GetUnitByName(battle.Actor.Name);
+            var unit = battle.Server.Zone.Objects.OfType<CommonAI.Zone.Instance.InstanceUnit>().First(u => u.Name == battle.Actor.Name);
             float x = unit.X;
             var display = panel.DisplayWorld;
             TestData.Invoke(panel, "pictureBox1_MouseDown", panel.pictureBox1, new MouseEventArgs(MouseButtons.Right, 1,

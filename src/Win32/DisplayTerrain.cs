@@ -25,20 +25,17 @@ namespace GameEditorPlugin.Win32
         private readonly SolidBrush name_brush = new SolidBrush(Color.White);
 
         public ZoneInfo Terrain { get; private set; }
-        public int CellW { get; private set; }
-        public int CellH { get; private set; }
+        public int CellW { get { return Terrain == null ? 0 : Terrain.GridCellW; } }
+        public int CellH { get { return Terrain == null ? 0 : Terrain.GridCellH; } }
         /// <summary>World size of the whole grid.</summary>
         public float Width { get { return Terrain == null ? 0 : Terrain.XCount * CellW; } }
         public float Height { get { return Terrain == null ? 0 : Terrain.YCount * CellH; } }
         public float CameraX { get; private set; }
         public float CameraY { get; private set; }
-        public RectangleF Window { get { return window; } }
 
         protected virtual void InitTerrain(ZoneInfo zone)
         {
             this.Terrain = zone;
-            this.CellW = zone.GridCellW;
-            this.CellH = zone.GridCellH;
             setCamera(Width / 2, Height / 2);
         }
 
@@ -70,7 +67,7 @@ namespace GameEditorPlugin.Win32
         public float screenToWorldSizeY(float h) { return h / scaleY; }
 
         /// <summary>The part of the world the window shows.</summary>
-        public RectangleF WorldBounds
+        private RectangleF WorldBounds
         {
             get
             {

@@ -5,9 +5,6 @@ namespace CommonLang
 {
     public class HashMap<K, V> : Dictionary<K, V>
     {
-        public HashMap() { }
-        public HashMap(IEqualityComparer<K> comparer) : base(comparer) { }
-
         public V Get(K key)
         {
             V v;

@@ -9,7 +9,6 @@ namespace CommonLang.Property
     {
         public readonly string Desc;
         public readonly string Category;
-        public DescAttribute(string desc) : this(desc, null) { }
         public DescAttribute(string desc, string category)
         {
             Desc = desc;

@@ -11,7 +11,6 @@ namespace CommonLang.Vector
         public Vector2(float x, float y) { X = x; Y = y; }
         public void SetX(float x) { X = x; }
         public void SetY(float y) { Y = y; }
-        public override string ToString() { return "(" + X + ", " + Y + ")"; }
     }
 
     public class Line2

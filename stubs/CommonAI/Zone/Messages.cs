@@ -109,7 +109,6 @@ namespace CommonAI.Zone
     public class GameOverEvent : IMessage
     {
         public string message;
-        public int WinForce;
     }
 
     public class TestMessageBox : IMessage

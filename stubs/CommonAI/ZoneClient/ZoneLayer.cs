@@ -53,7 +53,6 @@ namespace CommonAI.ZoneClient
         public long CurrentTimeMS { get; private set; }
         public IList<ZoneObject> Objects { get { return objects; } }
         public IList<ZoneFlag> Flags { get { return flags; } }
-        public int HeldActionCount { get { lock (outbox) return outbox.Count; } }
 
         public ZoneLayer(TemplateManager templates)
         {
@@ -111,7 +110,6 @@ namespace CommonAI.ZoneClient
             ZoneObject o;
             return objects_by_id.TryGetValue(id, out o) ? o : null;
         }
-        public ZoneObject GetObjectByName(string name) { return objects.Find(o => o.Name == name); }
 
         /// <summary>The actor can pick the item: it is still on the ground and, unless ignoreRange, within CFG.OBJECT_PICK_RANGE.</summary>
         public bool IsPickableItem(ZoneActor actor, ZoneItem item, bool ignoreRange)

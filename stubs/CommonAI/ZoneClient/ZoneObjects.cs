@@ -55,8 +55,6 @@ namespace CommonAI.ZoneClient
         public class BuffState
         {
             public BuffTemplate Data { get; internal set; }
-            /// <summary>Layer time the buff came.</summary>
-            public long BeginTimeMS { get; internal set; }
             public override string ToString() { return Data.ToString(); }
         }
 
@@ -115,7 +113,7 @@ namespace CommonAI.ZoneClient
                 UnitBuffEvent be = (UnitBuffEvent)e;
                 buffs.RemoveAll(b => b.Data.ID == be.BuffID);
                 BuffTemplate bt = Parent.Templates.getBuff(be.BuffID);
-                if (be.Added && bt != null) buffs.Add(new BuffState() { Data = bt, BeginTimeMS = Parent.CurrentTimeMS });
+                if (be.Added && bt != null) buffs.Add(new BuffState() { Data = bt });
             }
             base.DoEvent(e);
         }
@@ -203,7 +201,7 @@ namespace CommonAI.ZoneClient
             Parent.SendAction(new UnitAttackMoveAction() { X = x, Y = y, HoldAtTarget = holdAtTarget });
         }
         /// <summary>Walk along the vector (dx, dy).</summary>
-        public void SendUnitAxis(float dx, float dy, bool keepFacing) { SendUnitAxis((float)Math.Atan2(dy, dx), keepFacing); }
+        public void SendUnitAxis(float dx, float dy, bool keepFacing) { SendUnitAxis(CommonLang.Vector.MathVector.getDegree(dx, dy), keepFacing); }
         /// <summary>Walk along the angle (radians).</summary>
         public void SendUnitAxis(float direction, bool keepFacing)
         {

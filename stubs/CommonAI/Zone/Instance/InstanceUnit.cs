@@ -69,7 +69,6 @@ namespace CommonAI.Zone.Instance
             }
         }
         public uint FocusTargetID { get; private set; }
-        public InstanceUnit Summoner { get; set; }
         public UnitActionStatus CurrentState { get; private set; }
         public bool IsDead { get { return HP <= 0; } }
         public IList<Buff> Buffs { get { return buffs; } }
@@ -110,7 +109,6 @@ namespace CommonAI.Zone.Instance
         }
         /// <summary>How far from its centre the unit's skill reaches.</summary>
         public float GetSkillAttackRange(SkillTemplate skill) { return Info.BodySize + skill.AttackRange; }
-        public int GetSkillCD(int skillID) { return skill_cd.Get(skillID); }
 
         #region actions
         public virtual void DoAction(ActorAction a)
@@ -189,7 +187,7 @@ namespace CommonAI.Zone.Instance
 
         private float MathDirection(float x, float y)
         {
-            return (x == X && y == Y) ? Direction : (float)Math.Atan2(y - Y, x - X);
+            return (x == X && y == Y) ? Direction : CommonLang.Vector.MathVector.getDegree(x - X, y - Y);
         }
 
         /// <summary>

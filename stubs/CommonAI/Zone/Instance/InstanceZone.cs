@@ -99,10 +99,6 @@ namespace CommonAI.Zone.Instance
             InstanceZoneObject o;
             return objects_by_id.TryGetValue(id, out o) ? o : null;
         }
-        public InstanceUnit GetUnitByName(string name)
-        {
-            return objects.Find(o => o is InstanceUnit && o.Name == name) as InstanceUnit;
-        }
 
         /// <summary>
         /// Adds a unit; a PLAYER-type template gives an InstancePlayer (playerUUID names its client,
@@ -117,7 +113,6 @@ namespace CommonAI.Zone.Instance
             u.Name = name;
             u.Force = force;
             u.Level = level;
-            u.Summoner = summoner;
             u.X = x;
             u.Y = y;
             u.Direction = direction;
@@ -231,7 +226,7 @@ namespace CommonAI.Zone.Instance
                 IsGameOver = true;
                 int win = -1;
                 foreach (int f in alive) win = f;
-                Send(new GameOverEvent() { WinForce = win, message = win >= 0 ? "游戏结束, 势力 " + win + " 获胜" : "游戏结束, 无人生还" });
+                Send(new GameOverEvent() { message = win >= 0 ? "游戏结束, 势力 " + win + " 获胜" : "游戏结束, 无人生还" });
             }
         }
     }

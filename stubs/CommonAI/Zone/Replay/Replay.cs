@@ -22,7 +22,6 @@ namespace CommonAI.Zone.Replay
         public int SceneID { get; private set; }
         /// <summary>The recording's file name.</summary>
         public string Name { get; private set; }
-        public int RecordCount { get; private set; }
 
         public BattleRecorder(TemplateManager templates, int sceneID, string fileName)
         {
@@ -45,7 +44,6 @@ namespace CommonAI.Zone.Replay
             if (output == null) return;
             output.Write(layer.CurrentTimeMS);
             TemplateManager.MessageCodec.Write(output, msg);
-            RecordCount++;
         }
     }
 
@@ -79,8 +77,6 @@ namespace CommonAI.Zone.Replay
             }
             catch (EndOfStreamException) { }
         }
-
-        public long TotalTimeMS { get { return Records.Count == 0 ? 0 : Records[Records.Count - 1].TimeMS; } }
     }
 
     /// <summary>A battle whose layer gets the recorded messages as its time reaches theirs. The actor's actions go nowhere.</summary>

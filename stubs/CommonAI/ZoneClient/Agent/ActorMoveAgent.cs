@@ -35,7 +35,6 @@ namespace CommonAI.ZoneClient.Agent
         public UnitActionStatus EndState { get; private set; }
         public bool GuardAtEnd { get; private set; }
         public int RetryLeft { get; private set; }
-        public bool IsReached { get; private set; }
         private readonly Action<ActorMoveAgent> onEnd;
 
         public ActorMoveAgent(float x, float y, float reachDistance, UnitActionStatus endState, bool guardAtEnd, Action<ActorMoveAgent> onEnd = null, int retry = 3)
@@ -60,7 +59,6 @@ namespace CommonAI.ZoneClient.Agent
             if (!Actor.IsActive) end();
             else if (CMath.getDistance(Actor.X, Actor.Y, TargetX, TargetY) <= Math.Max(ReachDistance, 0.5f))
             {
-                IsReached = true;
                 if (GuardAtEnd) Actor.SendUnitGuard(true);
                 end();
             }
