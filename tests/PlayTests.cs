@@ -125,9 +125,13 @@ public class PlayTests
             var world = form.Battle;
             var item = world.Layer.Objects.OfType<ZoneItem>().First(i => i.Name == "potion_1");
             var pic = TestData.Get<PictureBox>(form, "pictureBox1");
-            TestData.Invoke(form, "pictureBox1_MouseDown", pic, new MouseEventArgs(MouseButtons.Left, 1,
-                (int)world.worldToScreenX(item.X), (int)world.worldToScreenY(item.Y), 0));
             var actor = world.Layer.Actor;
+            Assert.False(world.Layer.IsPickableItem(actor, item, false));
+            // A click on an item beyond the pick range: the release stops, the pick goes on.
+            var click = new MouseEventArgs(MouseButtons.Left, 1,
+                (int)world.worldToScreenX(item.X), (int)world.worldToScreenY(item.Y), 0);
+            TestData.Invoke(form, "pictureBox1_MouseDown", pic, click);
+            TestData.Invoke(form, "pictureBox1_MouseUp", pic, click);
             Assert.True(TestData.Pump(() => actor.Inventory.Count == 1));
             Assert.DoesNotContain(item, world.Layer.Objects);
             TestData.Invoke(form, "pictureBox1_KeyDown", pic, new KeyEventArgs(Keys.Shift | Keys.D1));

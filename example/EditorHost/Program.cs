@@ -133,6 +133,14 @@ static class Program
                     SceneObjectData o;
                     if (objects.TryGetValue(a[1], out o)) { objects.Remove(a[1]); objects[a[2]] = o; }
                     view.SendMessage(new MsgRenameObject { SrcName = a[1], DstName = a[2] });
+                    // Links follow the rename: every point that led to the old name leads to the new one.
+                    foreach (PointData p in objects.Values.OfType<PointData>())
+                    {
+                        int i = p.NextNames.IndexOf(a[1]);
+                        if (i < 0) continue;
+                        p.NextNames[i] = a[2];
+                        view.SendMessage(new MsgPutPoint { Data = p });
+                    }
                     return;
                 case "remove": objects.Remove(a[1]); view.SendMessage(new MsgRemoveObject { Name = a[1] }); return;
                 case "camera": view.SendMessage(new MsgLocateCamera { X = float.Parse(a[1]), Y = float.Parse(a[2]) }); return;

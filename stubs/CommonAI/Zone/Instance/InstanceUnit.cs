@@ -121,7 +121,10 @@ namespace CommonAI.Zone.Instance
             }
             else if (a is UnitStopMoveAction)
             {
+                // Clients stop on every mouse release: a pick order outlives a stop.
+                uint pick = pick_target;
                 clearOrders();
+                pick_target = pick;
             }
             else if (a is UnitMoveAction)
             {
