@@ -29,14 +29,12 @@ namespace CommonAI.ZoneClient.Agent
         private const int RESEND_WAIT_MS = 200;
         private long last_send;
 
-        public float TargetX { get; private set; }
-        public float TargetY { get; private set; }
-        public float ReachDistance { get; private set; }
-        public UnitActionStatus EndState { get; private set; }
-        public bool GuardAtEnd { get; private set; }
-        public int RetryLeft { get; private set; }
-        private readonly Action<ActorMoveAgent> onEnd;
+        private readonly float TargetX, TargetY, ReachDistance;
+        private readonly UnitActionStatus EndState;
+        private readonly bool GuardAtEnd;
+        private int RetryLeft;
 
+        /// <summary>onEnd is kept for the callers' signature; none of them passes one.</summary>
         public ActorMoveAgent(float x, float y, float reachDistance, UnitActionStatus endState, bool guardAtEnd, Action<ActorMoveAgent> onEnd = null, int retry = 3)
         {
             TargetX = x;
@@ -45,7 +43,6 @@ namespace CommonAI.ZoneClient.Agent
             EndState = endState;
             GuardAtEnd = guardAtEnd;
             RetryLeft = retry;
-            this.onEnd = onEnd;
         }
 
         protected override void OnStart()
@@ -56,23 +53,17 @@ namespace CommonAI.ZoneClient.Agent
 
         protected internal override void Update()
         {
-            if (!Actor.IsActive) end();
+            if (!Actor.IsActive) IsEnd = true;
             else if (CMath.getDistance(Actor.X, Actor.Y, TargetX, TargetY) <= Math.Max(ReachDistance, 0.5f))
             {
                 if (GuardAtEnd) Actor.SendUnitGuard(true);
-                end();
+                IsEnd = true;
             }
             else if (Actor.CurrentState != UnitActionStatus.Move && Actor.Parent.CurrentTimeMS - last_send >= RESEND_WAIT_MS)
             {
-                if (RetryLeft-- <= 0) end();
+                if (RetryLeft-- <= 0) IsEnd = true;
                 else OnStart();
             }
-        }
-
-        private void end()
-        {
-            IsEnd = true;
-            if (onEnd != null) onEnd(this);
         }
     }
 }
