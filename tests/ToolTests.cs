@@ -4,7 +4,9 @@ using CommonAI.Zone.ZoneEditor;
 using CommonLang.Vector;
 using GameEditorPlugin.Tools;
 using System;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 /// <summary>The A* tool (J13) and the collision tool (J14), through the forms' own code.</summary>
@@ -77,6 +79,37 @@ public class ToolTests
         Assert.Equal(60, hx, 2);
         Assert.Equal(15, hy, 2);
         Assert.False(finder.GetLineTouchPoint(15, 95, 85, 95, out hx, out hy, out dist));
+    }
+
+    [Fact]
+    public void Astar_ANewFinderKeepsTheSpinBoxSettings_AndAnEmptyBrushSizePaintsNothing()
+    {
+        var zone = new ZoneInfo(40, 40, 10, 10);
+        var form = new FormAstar(null, null, new SceneData { ZoneData = zone });
+        TestData.Get<NumericUpDown>(form, "num_EnableSpaceDivDistance").Value = 6;
+        TestData.Get<NumericUpDown>(form, "num_OptimizePathLimit").Value = 7;
+        form.Show();
+        try
+        {
+            var display = TestData.Get<object>(form, "display");
+            Func<int[]> settings = () =>
+            {
+                var f = (AstarManhattan)display.GetType().GetProperty("PathFinder").GetValue(display, null);
+                return new[] { f.SpaceDivSize, f.SpaceDivEnableDistance, f.SpaceOptimizePathLimitDistance };
+            };
+            // The spin boxes hold 9, 6 and 7, on load and after a random map.
+            Assert.Equal(new[] { 9, 6, 7 }, settings());
+            TestData.Invoke(form, "resetToolStripMenuItem_Click", form, EventArgs.Empty);
+            Assert.Equal(new[] { 9, 6, 7 }, settings());
+
+            zone = TestData.Get<ZoneInfo>(display, "zone_data");
+            int blocked = zone.TerrainMatrix.Cast<int>().Count(v => v != 0);
+            TestData.Get<ToolStripButton>(form, "btn_FillTerrain").Checked = true;
+            TestData.Get<ToolStripComboBox>(form, "com_FillTerrainSize").Text = "";
+            TestData.Invoke(form, "displayTerrainPanel1_PictureBoxMouseMove", form, new MouseEventArgs(MouseButtons.Left, 1, 300, 300, 0));
+            Assert.Equal(blocked, zone.TerrainMatrix.Cast<int>().Count(v => v != 0));
+        }
+        finally { form.Close(); }
     }
 
     static readonly FormCollision collision = new FormCollision();

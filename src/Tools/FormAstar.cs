@@ -140,10 +140,18 @@ namespace GameEditorPlugin.Tools
                 if (zone_data != null)
                 {
                     // The finder is rebuilt only when the size actually changes. Nothing happens
-                    // until a zone exists.
+                    // until a zone exists. The new finder keeps the old one's distances, and the
+                    // old one is disposed.
                     if (path_finder == null || path_finder.SpaceDivSize != value)
                     {
+                        AstarManhattan last = path_finder;
                         path_finder = new AstarManhattan(zone_data.TemplateID, new EditorZoneManhattanMap(zone_data, define), true, value);
+                        if (last != null)
+                        {
+                            path_finder.SpaceDivEnableDistance = last.SpaceDivEnableDistance;
+                            path_finder.SpaceOptimizePathLimitDistance = last.SpaceOptimizePathLimitDistance;
+                            last.Dispose();
+                        }
                     }
                 }
             }
@@ -182,20 +190,40 @@ namespace GameEditorPlugin.Tools
 
             public override void Dispose()
             {
+                if (path_finder != null)
+                {
+                    path_finder.Dispose();
+                }
+                path_pen.Dispose();
+                path_brush.Dispose();
+                pen_point.Dispose();
+                pen_begin.Dispose();
+                pen_space_div.Dispose();
+                pen_space_div_next.Dispose();
+                pen_path_begin.Dispose();
+                pen_ray.Dispose();
+                base.Dispose();
             }
 
             protected override void InitTerrain(ZoneInfo zone)
             {
                 base.InitTerrain(zone);
 
+                AstarManhattan last = path_finder;
                 if (path_finder != null)
                 {
                     path_finder.Dispose();
                 }
 
-                // A freshly loaded terrain always gets space-division size 8, whatever the form's
-                // spin box holds. The previous finder is disposed first.
-                path_finder = new AstarManhattan(zone.TemplateID, new EditorZoneManhattanMap(zone, define), true, 8);
+                // A freshly loaded terrain keeps the previous finder's space-division size and
+                // distances, which the form's spin boxes show; the first terrain gets size 8. The
+                // previous finder is disposed first.
+                path_finder = new AstarManhattan(zone.TemplateID, new EditorZoneManhattanMap(zone, define), true, last != null ? last.SpaceDivSize : 8);
+                if (last != null)
+                {
+                    path_finder.SpaceDivEnableDistance = last.SpaceDivEnableDistance;
+                    path_finder.SpaceOptimizePathLimitDistance = last.SpaceOptimizePathLimitDistance;
+                }
             }
 
             internal void SetPointer(float sx, float sy, int r)
@@ -410,7 +438,7 @@ namespace GameEditorPlugin.Tools
 
                                             , pic_lastMouesPos.X, pic_lastMouesPos.Y
                                             )
-                                            , Control.DefaultFont, new SolidBrush(Color.White), 10, 10);
+                                            , Control.DefaultFont, Brushes.White, 10, 10);
             }
         }
 
@@ -433,7 +461,7 @@ namespace GameEditorPlugin.Tools
 
         private void btn_LoadScene_Click(object sender, EventArgs e)
         {
-            OpenFileDialog dialog = new OpenFileDialog();
+            using OpenFileDialog dialog = new OpenFileDialog();
             if (mScenePath != null)
             {
                 dialog.InitialDirectory = mScenePath;
@@ -493,9 +521,10 @@ namespace GameEditorPlugin.Tools
             {
                 display.ShowPoint = true;
 
-                // The combo box text must parse as an int, or int.Parse throws. The list offers
-                // sizes 1 to 50.
-                int r = int.Parse(com_FillTerrainSize.Text);
+                // The list offers sizes 1 to 50. Text that is not a number gives size 0, which
+                // paints nothing.
+                int r;
+                int.TryParse(com_FillTerrainSize.Text, out r);
 
                 display.SetPointer(sx, sy, r);
                 if (e.Button == System.Windows.Forms.MouseButtons.Left)
@@ -543,7 +572,8 @@ namespace GameEditorPlugin.Tools
             {
                 display.ShowPoint = true;
 
-                int r = int.Parse(com_FillTerrainSize.Text);
+                int r;
+                int.TryParse(com_FillTerrainSize.Text, out r);
 
                 display.SetPointer(sx, sy, r);
                 if (e.Button == System.Windows.Forms.MouseButtons.Left)
@@ -600,6 +630,10 @@ namespace GameEditorPlugin.Tools
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                display.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -91,8 +91,8 @@ namespace GameEditorPlugin.Tools
         {
             TestType type;
             // Text that is not a member name leaves the test unchanged. Enum.TryParse also accepts
-            // numbers, so "2" selects RoundRect.
-            if (Enum.TryParse(combo_TestType.Text, out type))
+            // numbers, so "2" selects RoundRect, and a number that names no test is ignored.
+            if (Enum.TryParse(combo_TestType.Text, out type) && Enum.IsDefined(typeof(TestType), type))
             {
                 test = type;
                 reset();
@@ -138,7 +138,7 @@ namespace GameEditorPlugin.Tools
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
         {
             // Clear to black first, because every shape is redrawn from scratch on each paint.
-            e.Graphics.FillRectangle(new SolidBrush(Color.Black), pictureBox1.DisplayRectangle);
+            e.Graphics.FillRectangle(Brushes.Black, pictureBox1.DisplayRectangle);
             switch (test)
             {
                 case TestType.RoundLine:
@@ -212,18 +212,18 @@ namespace GameEditorPlugin.Tools
         {
             // White (pen2) means the routine reports a hit and red (pen1) means no hit.
             var color = intersetctLineLine() ? pen2 : pen1;
-            Pen p1 = new Pen(color);
+            using Pen p1 = new Pen(color);
             g.DrawLine(p1, s_line.p.X, s_line.p.Y, s_line.q.X, s_line.q.Y);
-            Pen p2 = new Pen(color);
+            using Pen p2 = new Pen(color);
             g.DrawLine(p2, mouse_line.p.X, mouse_line.p.Y, mouse_line.q.X, mouse_line.q.Y);
         }
 
         void drawRectRound(Graphics g)
         {
             var color = intersectRectRound() ? pen2 : pen1;
-            SolidBrush brush1 = new SolidBrush(color);
+            using SolidBrush brush1 = new SolidBrush(color);
             g.FillEllipse(brush1, s_round.x - s_round.r, s_round.y - s_round.r, s_round.r * 2, s_round.r * 2);
-            SolidBrush brush2 = new SolidBrush(color);
+            using SolidBrush brush2 = new SolidBrush(color);
             float mouse_min_x = Math.Min(mouse_line.p.X, mouse_line.q.X);
             float mouse_min_y = Math.Min(mouse_line.p.Y, mouse_line.q.Y);
             float mouse_max_x = Math.Max(mouse_line.p.X, mouse_line.q.X);
@@ -234,12 +234,12 @@ namespace GameEditorPlugin.Tools
         void drawRoundLine(Graphics g)
         {
             var color = intersetctRoundLine() ? pen2 : pen1;
-            SolidBrush brush1 = new SolidBrush(color);
+            using SolidBrush brush1 = new SolidBrush(color);
             g.FillEllipse(brush1, s_round.x - s_round.r, s_round.y - s_round.r, s_round.r * 2, s_round.r * 2);
-            SolidBrush brush2 = new SolidBrush(color);
+            using SolidBrush brush2 = new SolidBrush(color);
             g.FillEllipse(brush2, mouse_line.p.X - line_r, mouse_line.p.Y - line_r, line_r * 2, line_r * 2);
             g.FillEllipse(brush2, mouse_line.q.X - line_r, mouse_line.q.Y - line_r, line_r * 2, line_r * 2);
-            Pen pen = new Pen(color);
+            using Pen pen = new Pen(color);
             // The pen is centred on the segment, so a width of 2·line_r reaches line_r on each
             // side.
             pen.Width = line_r * 2;
@@ -249,9 +249,9 @@ namespace GameEditorPlugin.Tools
         void drawRoundLineW(Graphics g)
         {
             var color = intersetctRoundLineW() ? pen2 : pen1;
-            SolidBrush brush1 = new SolidBrush(color);
+            using SolidBrush brush1 = new SolidBrush(color);
             g.FillEllipse(brush1, s_round.x - s_round.r, s_round.y - s_round.r, s_round.r * 2, s_round.r * 2);
-            Pen pen = new Pen(color);
+            using Pen pen = new Pen(color);
             pen.Width = line_r * 2;
             g.DrawLine(pen, mouse_line.p.X, mouse_line.p.Y, mouse_line.q.X, mouse_line.q.Y);
         }
@@ -259,9 +259,9 @@ namespace GameEditorPlugin.Tools
         void drawRoundInclude(Graphics g)
         {
             var color = includeRound() ? pen2 : pen1;
-            Pen pen = new Pen(color);
+            using Pen pen = new Pen(color);
             g.DrawEllipse(pen, s_round.x - s_round.r, s_round.y - s_round.r, s_round.r * 2, s_round.r * 2);
-            Pen p2 = new Pen(color);
+            using Pen p2 = new Pen(color);
             float d = CommonLang.CMath.getDistance(mouse_line.p.X, mouse_line.p.Y, mouse_line.q.X, mouse_line.q.Y);
             g.DrawEllipse(p2, mouse_line.p.X - d, mouse_line.p.Y - d, d * 2, d * 2);
         }
@@ -269,12 +269,12 @@ namespace GameEditorPlugin.Tools
         void drawFanRound(Graphics g)
         {
             var color = intersectFanRound() ? pen2 : pen1;
-            SolidBrush brush1 = new SolidBrush(color);
+            using SolidBrush brush1 = new SolidBrush(color);
             // FillPie takes degrees. Adding a full turn keeps the start angle non-negative without
             // moving it. For example, direction 0 with spread π/2 starts at 7π/4 (315°) and sweeps
             // 90°.
             g.FillPie(brush1, s_fan.x - s_fan.r, s_fan.y - s_fan.r, s_fan.r * 2, s_fan.r * 2, CommonLang.CMath.RadiansToDegrees((float)Math.PI * 2 + s_fan.direction - s_fan.angle_range / 2), CommonLang.CMath.RadiansToDegrees(s_fan.angle_range));
-            SolidBrush brush2 = new SolidBrush(color);
+            using SolidBrush brush2 = new SolidBrush(color);
             g.FillEllipse(brush2, mouse_line.q.X - line_r, mouse_line.q.Y - line_r, line_r * 2, line_r * 2);
         }
         #endregion
