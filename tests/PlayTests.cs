@@ -6,6 +6,7 @@ using GameEditorPlugin.Win32;
 using GameEditorPlugin.Win32.BattleClient;
 using GameEditorPlugin.Win32.Runtime;
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -94,6 +95,19 @@ public class PlayTests
                 Application.DoEvents();
             }
             Assert.Contains(d.Shown, s => s.StartsWith("GameOverEvent"));
+        }
+    }
+
+    [Fact]
+    public void Display_AnItemWithoutTemplateIsDrawnInItsFallbackBounds()
+    {
+        var world = Local();
+        var item = new DisplayGameItem(world, new ZoneItem(world.Layer, null, 999));
+        Assert.Equal(new RectangleF(-1, -1, 2, 2), item.LocalBounds);
+        using (var bmp = new Bitmap(16, 16))
+        using (var g = Graphics.FromImage(bmp))
+        {
+            item.render(g);
         }
     }
 
@@ -239,6 +253,11 @@ public class PlayTests
                 (int)display.worldToScreenX(battle.Actor.X + 100), (int)display.worldToScreenY(battle.Actor.Y), 0));
             Assert.True(TestData.Pump(() => unit.X > x + 20));
             TestData.Invoke(panel, "pictureBox1_MouseUp", panel.pictureBox1, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+            // Closing the window tells the panel's closed subscribers.
+            bool closed = false;
+            panel.OnPanelClosed += () => closed = true;
+            form.Close();
+            Assert.True(TestData.Pump(() => closed));
         }
         finally { form.Close(); }
     }

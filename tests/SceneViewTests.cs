@@ -238,6 +238,25 @@ public class SceneViewTests
     // --- the rules the jobs rest on ---
 
     [Fact]
+    public void ViewWithoutASceneLoadsPaintsAndTakesClicks()
+    {
+        var view = new SceneEditorPanel { Size = new Size(664, 480) };
+        var box = typeof(EditorDisplayPanel).GetField("pictureBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        var click = new MouseEventArgs(MouseButtons.Left, 1, 100, 100, 0);
+        TestData.Invoke(view, "Win32EditorPanel_Load", view, EventArgs.Empty);
+        using (var bmp = new Bitmap(664, 480))
+        using (var g = Graphics.FromImage(bmp))
+        {
+            TestData.Invoke(view, "pictureBox1_Paint", box, new PaintEventArgs(g, new Rectangle(0, 0, 664, 480)));
+        }
+        TestData.Invoke(view, "pictureBox1_MouseDown", box, click);
+        TestData.Invoke(view, "pictureBox1_MouseMove", box, click);
+        TestData.Invoke(view, "pictureBox1_MouseUp", box, click);
+        view.SendMessage(new MsgSetScene { Data = new CommonAI.Zone.ZoneInfo(4, 4, 16, 16) });
+        Assert.NotNull(typeof(EditorDisplayPanel).GetField("world", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
+    }
+
+    [Fact]
     public void BrushWalkersStayInsideTheMapAtItsEdges()
     {
         var w = new SceneViewDriver().World;

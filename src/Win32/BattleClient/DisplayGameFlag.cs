@@ -83,7 +83,7 @@ namespace GameEditorPlugin.Win32.BattleClient
             var data = LayerFlag.Data;
             if (LayerFlag.Enable && data.Blockable)
             {
-                SolidBrush db = new SolidBrush(Color.FromArgb(128, pen.Color));
+                using SolidBrush db = new SolidBrush(Color.FromArgb(128, pen.Color));
                 if (data.RegionType == CommonAI.Zone.ZoneEditor.DecorationData.Shape.Rectangle)
                 {
                     g.FillRectangle(db, -data.W / 2, -data.H / 2, data.W, data.H);

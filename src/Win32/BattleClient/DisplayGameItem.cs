@@ -13,7 +13,7 @@ namespace GameEditorPlugin.Win32.BattleClient
         public readonly ItemTemplate Info;
         /// <summary>
         /// The dash and gap are each one eighth of the body size, so the dashing grows with the
-        /// item; the pattern reads Info before the null check below.
+        /// item; without Info the body size is 1, as the fallback bounds below.
         /// </summary>
         public DisplayGameItem(DisplayLayerWorld wd, ZoneItem spell):base(wd,spell)
         {
@@ -21,7 +21,8 @@ namespace GameEditorPlugin.Win32.BattleClient
             Info = spell.Info;
             pen = new Pen(Color.Red);
             pen.DashStyle = DashStyle.Custom;
-            pen.DashPattern = new float[] { Info.BodySize / 8, Info.BodySize / 8 };
+            float size = Info != null ? Info.BodySize : 1;
+            pen.DashPattern = new float[] { size / 8, size / 8 };
             pen.LineJoin = LineJoin.Round;
             brush = new SolidBrush(Color.Red);
             if (Info != null)
@@ -42,7 +43,7 @@ namespace GameEditorPlugin.Win32.BattleClient
             {
                 if (world.Layer.IsPickableItem(world.Layer.Actor, Data, false))
                 {
-                    SolidBrush Bound = new SolidBrush(Color.FromArgb(128, 255, 255, 0));
+                    using SolidBrush Bound = new SolidBrush(Color.FromArgb(128, 255, 255, 0));
                     g.FillEllipse(Bound, mLocalBounds);
                 }
             }
@@ -51,7 +52,7 @@ namespace GameEditorPlugin.Win32.BattleClient
             float second = 1.0f / world.getCameraScale();
             pen.Width = second;
             g.DrawEllipse(pen, mLocalBounds);
-            RenderDirection(g, pen, Data.Direction, Data.Info.BodySize);
+            RenderDirection(g, pen, Data.Direction, Info != null ? Info.BodySize : 1);
         }
     }
 }

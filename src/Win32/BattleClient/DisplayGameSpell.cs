@@ -14,7 +14,8 @@ namespace GameEditorPlugin.Win32.BattleClient
 
         private float mSize;
         /// <summary>
-        /// mSize stays 0 when Info is null, and the bounds fall back to a 2 by 2 square.
+        /// mSize stays 0 when Info is null, and the bounds fall back to a 2 by 2 square. Without
+        /// Info there is no shape to draw.
         /// </summary>
         public DisplayGameSpell(DisplayLayerWorld wd, ZoneSpell spell):base(wd,spell)
         {
@@ -39,7 +40,7 @@ namespace GameEditorPlugin.Win32.BattleClient
             // e.g. a scale of 4 gives a width of 0.25 world units.
             float second = 1.0f / world.getCameraScale();
             pen.Width = second;
-            RenderAttackShape(g, pen, Info.BodyShape, Data.Direction, Data.BodySize, Data.Distance, Data.Info.FanAngle,Data.Info.RectWide, 0,Data.Target);
+            if (Info != null) RenderAttackShape(g, pen, Info.BodyShape, Data.Direction, Data.BodySize, Data.Distance, Data.Info.FanAngle,Data.Info.RectWide, 0,Data.Target);
         }
 
         public override void renderName(Graphics g, Font font, Brush brush)

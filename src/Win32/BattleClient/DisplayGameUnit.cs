@@ -66,7 +66,7 @@ namespace GameEditorPlugin.Win32.BattleClient
                 mLocalBounds = new RectangleF(-1, -1, 2, 2);
             }
             pen = pens.GetMinOrMax(Data.Force);
-            if (Info.BaseSkillID != null)
+            if (Info != null && Info.BaseSkillID != null)
             {
                 ZoneUnit.SkillState ss = unit.GetSkillState(Info.BaseSkillID.SkillID);
                 if (ss != null)
@@ -111,7 +111,8 @@ namespace GameEditorPlugin.Win32.BattleClient
             pen_guard.Width = second;
             pen_hit.Width = second;
             DisplayLayerWorld.pen_write.Width = second;
-            float s = Info.BodySize;
+            // Without Info the body size is 1, as the fallback bounds.
+            float s = Info != null ? Info.BodySize : 1;
             if (s > 0)
             {
                 SolidBrush brush1;
@@ -125,7 +126,7 @@ namespace GameEditorPlugin.Win32.BattleClient
 
             if (world.ShowDamageRange)
             {
-                if (Info.BodyHitSize > 0)
+                if (Info != null && Info.BodyHitSize > 0)
                 {
                     g.DrawArc(pen_hit, -Info.BodyHitSize, -Info.BodyHitSize, Info.BodyHitSize * 2, Info.BodyHitSize * 2, 0, 360);
                 }
@@ -148,7 +149,7 @@ namespace GameEditorPlugin.Win32.BattleClient
                 }
             }
 
-            if (world.ShowGuardRange)
+            if (world.ShowGuardRange && Info != null)
             {
                 if (Info.GuardRange > 0)
                     g.DrawArc(pen_guard, -Info.GuardRange, -Info.GuardRange, Info.GuardRange * 2, Info.GuardRange * 2, 0, 360);

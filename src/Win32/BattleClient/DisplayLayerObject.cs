@@ -49,12 +49,11 @@ namespace GameEditorPlugin.Win32.BattleClient
         }
 
         /// <summary>
-        /// Measures Name but draws DisplayName, so the text is centred using the width of Name and
-        /// sits just above the origin.
+        /// Draws DisplayName centred just above the origin.
         /// </summary>
         public override void renderName(Graphics g, Font font, Brush brush)
         {
-            SizeF ff = g.MeasureString(Name, font);
+            SizeF ff = g.MeasureString(mObj.DisplayName, font);
             g.DrawString(mObj.DisplayName, font, brush, -ff.Width / 2, -ff.Height);
         }
 

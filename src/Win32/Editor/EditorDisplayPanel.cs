@@ -88,6 +88,7 @@ namespace GameEditorPlugin.Win32.Editor
             this.btn_ShowDecoration.Checked = EditorDisplayPanel.ShowDecoration;
             this.btn_ShowRegion.Checked = EditorDisplayPanel.ShowRegion;
             this.btn_ShowPoint.Checked = EditorDisplayPanel.ShowPoint;
+            this.btn_ShowArea.Checked = EditorDisplayPanel.ShowArea;
             this.refresh_Show();
         }
 
@@ -116,9 +117,9 @@ namespace GameEditorPlugin.Win32.Editor
             EditorDisplayPanel.ShowPoint = btn_ShowPoint.Checked;
             EditorDisplayPanel.ShowArea = btn_ShowArea.Checked;
 
-            // Runs on load and on every paint, so world must already exist by then. A selected
-            // object that becomes unpickable under the active filter is dropped.
-            if(world.SelectedObject != null && !EditorDisplayPanel.ShowAll && !world.SelectedObject.Pickable)
+            // Runs on load and on every paint, before or after a scene exists. A selected object
+            // that becomes unpickable under the active filter is dropped.
+            if(world != null && world.SelectedObject != null && !EditorDisplayPanel.ShowAll && !world.SelectedObject.Pickable)
             {
                 world.Deselect(world.SelectedObject);
             }
@@ -256,6 +257,8 @@ namespace GameEditorPlugin.Win32.Editor
             // The flags are static and shared by every panel, so each paint re-syncs them from
             // this panel's buttons before drawing.
             refresh_Show();
+            // Without a scene there is nothing to draw.
+            if (world == null) return;
 
             // Re-read on every paint so resizing the box is picked up.
             world.setWindow(new RectangleF(0, 0, pictureBox1.Width, pictureBox1.Height));
@@ -281,7 +284,7 @@ namespace GameEditorPlugin.Win32.Editor
             // The outline follows the live cursor, while the cell preview below uses the position
             // from the last mouse event.
             System.Drawing.Point p = pictureBox1.PointToClient(Control.MousePosition);
-            Pen pen1 = new Pen(Color.White);
+            using Pen pen1 = new Pen(Color.White);
             // Outline size is brush cells times cell size, converted to screen: 3 cells of width
             // 16 is 48 world units before scaling.
             float w = world.worldToScreenSizeX(LastBrush.Size * world.CellW);
@@ -314,7 +317,7 @@ namespace GameEditorPlugin.Win32.Editor
                 float wh = world.CellH;
 
                 // Faint white overlay on each cell the brush would paint.
-                var brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(32, System.Drawing.Color.White));
+                using var brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(32, System.Drawing.Color.White));
                 world.drawInWorldSpace(e.Graphics, (g, bounds) => {
                     if (LastBrush.Brush == MsgSetTerrainBrush.BrushType.Round)
                     {
@@ -414,6 +417,8 @@ namespace GameEditorPlugin.Win32.Editor
         private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
         {
             this.pictureBox1.Focus();
+            // Without a scene there is nothing to pick, paint or pan.
+            if (world == null) return;
             // Recorded on press, so previews and the terrain fill work before any mouse move.
             pic_lastMouesPos = new Vector2(e.X, e.Y);
 
@@ -468,6 +473,7 @@ namespace GameEditorPlugin.Win32.Editor
         private void pictureBox1_MouseMove(object sender, MouseEventArgs e)
         {
             pic_lastMouesPos = new Vector2(e.X, e.Y);
+            if (world == null) return;
 
             if (e.Button == MouseButtons.Right)
             {
@@ -551,6 +557,7 @@ namespace GameEditorPlugin.Win32.Editor
             pic_lastPickObjOffset = null;
 
             // 响应stack
+            if (world == null) return;
             rsp_FillTerrain();
             pictureBox1.Refresh();
         }

@@ -380,7 +380,7 @@ namespace GameEditorPlugin.Win32.Editor
                 // the using block ends.
                 using (var lists = CommonLang.ListObjectPool<CommonLang.Geometry.Vector2>.AllocAutoRelease())
                 {
-                    var pen = new Pen(Color.Yellow);
+                    using var pen = new Pen(Color.Yellow);
                     pen.Width = w;
                     this.Data.GetResourcePoints(lists);
                     // The transform is saved and restored in finally so the rotation does not leak

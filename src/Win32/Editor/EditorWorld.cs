@@ -42,6 +42,9 @@ namespace GameEditorPlugin.Win32.Editor
         }
         public override void Dispose()
         {
+            name_font.Dispose();
+            name_brush.Dispose();
+            base.Dispose();
         }
 
         //编辑器区块遍历

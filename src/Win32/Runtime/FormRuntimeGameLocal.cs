@@ -658,8 +658,8 @@ namespace GameEditorPlugin.Win32.Runtime
                     this.world.update(elapsed, this.TurboX);
 
                     this.world.setWindow(new RectangleF(0, 0, this.pictureBox1.Width, this.pictureBox1.Height));
-					// The camera follows the actor on every frame.
-					if(this.world.Layer.Actor!=null){
+					// The camera follows the actor on every frame, unless free view is on.
+					if(this.world.Layer.Actor!=null && !this.IsFreeView){
 						this.world.setCamera(this.world.Layer.Actor.X, this.world.Layer.Actor.Y);
 					}
                     // Turning rendering off skips only drawing; the world still updates on each
@@ -743,7 +743,7 @@ namespace GameEditorPlugin.Win32.Runtime
 
         protected virtual void btn_IsAutoFocusTarget_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (this.world.Layer.Actor != null)
+            if (this.world != null && this.world.Layer.Actor != null)
             {
                 this.world.Layer.Actor.IsSkillAutoFocusTarget = this.btn_IsAutoFocusTarget.Checked;
             }
@@ -754,7 +754,7 @@ namespace GameEditorPlugin.Win32.Runtime
         /// </summary>
         protected virtual void btn_CleanBuff_Click(object sender, EventArgs e)
         {
-            if (this.world.Layer.Actor != null)
+            if (this.world != null && this.world.Layer.Actor != null)
             {
                 using (ListObjectPool<ZoneUnit.BuffState>.AutoReleaseList list = ListObjectPool<ZoneUnit.BuffState>.AllocAutoRelease())
                 {
@@ -798,7 +798,7 @@ namespace GameEditorPlugin.Win32.Runtime
 
         protected virtual void btn_QuestAccpetR2B_Click(object sender, EventArgs e)
         {
-            if (this.world.Battle.Actor != null)
+            if (this.world != null && this.world.Battle.Actor != null)
             {
                 // A null result means the dialog was dismissed, and nothing is sent.
                 string input = G2DTextDialog.Show("任务ID", "模拟【游戏服->】接取任务");
@@ -811,7 +811,7 @@ namespace GameEditorPlugin.Win32.Runtime
 
         protected virtual void btn_QuestStatusChangeR2B_Click(object sender, EventArgs e)
         {
-            if (this.world.Battle.Actor != null)
+            if (this.world != null && this.world.Battle.Actor != null)
             {
                 string input = G2DTextDialog.Show("任务ID\r\nKey\r\nValue", "模拟【游戏服->】任务状态改变");
                 if (input != null)
@@ -831,7 +831,7 @@ namespace GameEditorPlugin.Win32.Runtime
 
         protected virtual void btn_QuestCommitR2B_Click(object sender, EventArgs e)
         {
-            if (this.world.Battle.Actor != null)
+            if (this.world != null && this.world.Battle.Actor != null)
             {
                 string input = G2DTextDialog.Show("任务ID", "模拟【游戏服->】提交任务");
                 if (input != null)
@@ -844,7 +844,7 @@ namespace GameEditorPlugin.Win32.Runtime
 
         protected virtual void btn_QuestDropR2B_Click(object sender, EventArgs e)
         {
-            if (this.world.Battle.Actor != null)
+            if (this.world != null && this.world.Battle.Actor != null)
             {
                 string input = G2DTextDialog.Show("任务ID", "模拟【游戏服->】放弃任务");
                 if (input != null)

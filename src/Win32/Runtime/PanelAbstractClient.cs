@@ -209,13 +209,13 @@ namespace GameEditorPlugin.Win32.Runtime
 
         /// <summary>
         /// Clears subscriber lists after the handle is gone, so the panel no longer holds
-        /// references to their targets.
+        /// references to their targets. The closed list is cleared by the Disposed handler, once
+        /// it has been raised.
         /// </summary>
         protected override void DestroyHandle()
         {
             base.DestroyHandle();
             event_OnPanelLoaded = null;
-            event_OnPanelClosed = null;
             event_OnTimerBeginUpdate = null;
             event_OnTimerUpdate = null;
             event_OnNetworkViewClicked = null;
@@ -238,6 +238,7 @@ namespace GameEditorPlugin.Win32.Runtime
                 if (event_OnPanelClosed != null) event_OnPanelClosed();
                 display.Dispose();
             }
+            event_OnPanelClosed = null;
         }
 
         /// <summary>
