@@ -163,7 +163,7 @@ public class PlayTests
             using (var d = new Dialogs())
             {
                 d.Input = "q1";
-                TestData.Invoke(form, "btn_QuestAccpetR2B_Click", form, EventArgs.Empty);
+                TestData.Invoke(form, "btn_QuestAcceptR2B_Click", form, EventArgs.Empty);
                 Assert.True(TestData.Pump(() => d.Shown.Any(s => s.StartsWith("ScriptCommandEvent") && s.Contains("q1"))));
                 d.Input = "q1\r\nkill";
                 TestData.Invoke(form, "btn_QuestStatusChangeR2B_Click", form, EventArgs.Empty);

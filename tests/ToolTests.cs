@@ -128,12 +128,12 @@ public class ToolTests
         var round = TestData.Get<Round>(collision, "s_round");
         round.x = 100; round.y = 100; round.r = 10;
         // Capsule: 30 from the centre, so radius 10 + half-width 19 misses and 21 meets.
-        Assert.False(Test("intersetctRoundLine", 130, 50, 130, 150, 19));
-        Assert.True(Test("intersetctRoundLine", 130, 50, 130, 150, 21));
+        Assert.False(Test("intersectRoundLine", 130, 50, 130, 150, 19));
+        Assert.True(Test("intersectRoundLine", 130, 50, 130, 150, 21));
         // A segment ending at 85 with half-width 6: its round end reaches the circle, its flat end does not.
-        Assert.True(Test("intersetctRoundLine", 0, 100, 85, 100, 6));
-        Assert.False(Test("intersetctRoundLineW", 0, 100, 85, 100, 6));
-        Assert.True(Test("intersetctRoundLineW", 0, 100, 91, 100, 6));
+        Assert.True(Test("intersectRoundLine", 0, 100, 85, 100, 6));
+        Assert.False(Test("intersectRoundLineW", 0, 100, 85, 100, 6));
+        Assert.True(Test("intersectRoundLineW", 0, 100, 91, 100, 6));
         // The dragged rectangle, from either corner.
         Assert.False(Test("intersectRectRound", 89, 200, 0, 0, 0));
         Assert.True(Test("intersectRectRound", 91, 200, 0, 0, 0));
@@ -142,8 +142,8 @@ public class ToolTests
         Assert.True(Test("includeRound", 100, 100, 111, 100, 0));
         var line = TestData.Get<Line2>(collision, "s_line");
         line.p.SetX(0); line.p.SetY(0); line.q.SetX(100); line.q.SetY(100);
-        Assert.False(Test("intersetctLineLine", 0, 100, 49, 51, 0));
-        Assert.True(Test("intersetctLineLine", 0, 100, 51, 49, 0));
+        Assert.False(Test("intersectLineLine", 0, 100, 49, 51, 0));
+        Assert.True(Test("intersectLineLine", 0, 100, 51, 49, 0));
         var fan = TestData.Get<Fan>(collision, "s_fan");
         fan.x = 100; fan.y = 100; fan.r = 50; fan.direction = 0; fan.angle_range = (float)Math.PI / 2;
         Assert.True(Test("intersectFanRound", 0, 0, 140, 100, 5));

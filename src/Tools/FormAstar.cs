@@ -28,7 +28,7 @@ namespace GameEditorPlugin.Tools
         /// Static, so it is shared by every open instance. It holds the last pointer position in
         /// world units for the status line.
         /// </summary>
-        public static CommonLang.Vector.Vector2 pic_lastMouesPos = new CommonLang.Vector.Vector2(0, 0);
+        public static CommonLang.Vector.Vector2 pic_lastMousePos = new CommonLang.Vector.Vector2(0, 0);
 
         private DisplayTerrainPanel displayTerrainPanel1;
         private ToolStrip toolStrip1;
@@ -168,12 +168,12 @@ namespace GameEditorPlugin.Tools
                     // init zone_data
                     zone_data = new ZoneInfo(rand.Next(50, 200), rand.Next(50, 200), 32, 32);
 
-                    for (int y = 0; y < zone_data.XCount; y++)
+                    for (int x = 0; x < zone_data.XCount; x++)
                     {
-                        for (int x = 0; x < zone_data.YCount; x++)
+                        for (int y = 0; y < zone_data.YCount; y++)
                         {
                             // About 85% of cells are open (0). The rest get BLOCK_VALUE.
-                            zone_data.TerrainMatrix[y, x] = CUtils.RandomPercent(rand, 85) ? 0 : BLOCK_VALUE;
+                            zone_data.TerrainMatrix[x, y] = CUtils.RandomPercent(rand, 85) ? 0 : BLOCK_VALUE;
                         }
                     }
 
@@ -436,7 +436,7 @@ namespace GameEditorPlugin.Tools
                                             , last_pathfind_tick
                                             , last_touchmap_tick
 
-                                            , pic_lastMouesPos.X, pic_lastMouesPos.Y
+                                            , pic_lastMousePos.X, pic_lastMousePos.Y
                                             )
                                             , Control.DefaultFont, Brushes.White, 10, 10);
             }
@@ -514,8 +514,8 @@ namespace GameEditorPlugin.Tools
             float sx = display.screenToWorldX(e.X);
             float sy = display.screenToWorldY(e.Y);
 
-            pic_lastMouesPos.SetX(sx);
-            pic_lastMouesPos.SetY(sy);
+            pic_lastMousePos.SetX(sx);
+            pic_lastMousePos.SetY(sy);
 
             if (btn_FillTerrain.Checked || btn_CleanTerrain.Checked)
             {
@@ -561,8 +561,8 @@ namespace GameEditorPlugin.Tools
             float sx = display.screenToWorldX(e.X);
             float sy = display.screenToWorldY(e.Y);
 
-            pic_lastMouesPos.SetX(sx);
-            pic_lastMouesPos.SetY(sy);
+            pic_lastMousePos.SetX(sx);
+            pic_lastMousePos.SetY(sy);
 
             // The brush outline is hidden on every move and shown again only in fill or clean
             // mode.

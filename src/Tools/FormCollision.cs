@@ -32,8 +32,8 @@ namespace GameEditorPlugin.Tools
 
         private TestType test = TestType.RoundLine;
         private Random random = new Random();
-        private Color pen1 = Color.FromArgb(255, 255, 0, 0);
-        private Color pen2 = Color.FromArgb(255, 255, 255, 255);
+        private Color miss_color = Color.FromArgb(255, 255, 0, 0);
+        private Color hit_color = Color.FromArgb(255, 255, 255, 255);
         private Round s_round = new Round();
         private Line2 s_line = new Line2();
         private Fan s_fan = new Fan();
@@ -165,7 +165,7 @@ namespace GameEditorPlugin.Tools
         #endregion
 
         #region [C]判断
-        bool intersetctLineLine()
+        bool intersectLineLine()
         {
             return CommonLang.CMath.intersectLine(s_line.p.X, s_line.p.Y, s_line.q.X, s_line.q.Y, mouse_line.p.X, mouse_line.p.Y, mouse_line.q.X, mouse_line.q.Y);
         }
@@ -181,12 +181,12 @@ namespace GameEditorPlugin.Tools
             return CommonLang.CMath.intersectRectRound(mouse_min_x, mouse_min_y, mouse_max_x, mouse_max_y, s_round.x, s_round.y, s_round.r);
         }
 
-        bool intersetctRoundLine()
+        bool intersectRoundLine()
         {
             // Capsule: the strip has rounded ends, which drawRoundLine shows with end circles.
             return CommonLang.CMath.intersectRoundStripCapsule(s_round.x, s_round.y, s_round.r, mouse_line.p.X, mouse_line.p.Y, mouse_line.q.X, mouse_line.q.Y, line_r);
         }
-        bool intersetctRoundLineW()
+        bool intersectRoundLineW()
         {
             // Width strip: no end caps, which matches the plain thick line in drawRoundLineW.
             return CommonLang.CMath.intersectRoundStripWidth(s_round.x, s_round.y, s_round.r, mouse_line.p.X, mouse_line.p.Y, mouse_line.q.X, mouse_line.q.Y, line_r);
@@ -210,8 +210,8 @@ namespace GameEditorPlugin.Tools
 
         void drawLineLine(Graphics g)
         {
-            // White (pen2) means the routine reports a hit and red (pen1) means no hit.
-            var color = intersetctLineLine() ? pen2 : pen1;
+            // White means the routine reports a hit and red means no hit.
+            var color = intersectLineLine() ? hit_color : miss_color;
             using Pen p1 = new Pen(color);
             g.DrawLine(p1, s_line.p.X, s_line.p.Y, s_line.q.X, s_line.q.Y);
             using Pen p2 = new Pen(color);
@@ -220,7 +220,7 @@ namespace GameEditorPlugin.Tools
 
         void drawRectRound(Graphics g)
         {
-            var color = intersectRectRound() ? pen2 : pen1;
+            var color = intersectRectRound() ? hit_color : miss_color;
             using SolidBrush brush1 = new SolidBrush(color);
             g.FillEllipse(brush1, s_round.x - s_round.r, s_round.y - s_round.r, s_round.r * 2, s_round.r * 2);
             using SolidBrush brush2 = new SolidBrush(color);
@@ -233,7 +233,7 @@ namespace GameEditorPlugin.Tools
 
         void drawRoundLine(Graphics g)
         {
-            var color = intersetctRoundLine() ? pen2 : pen1;
+            var color = intersectRoundLine() ? hit_color : miss_color;
             using SolidBrush brush1 = new SolidBrush(color);
             g.FillEllipse(brush1, s_round.x - s_round.r, s_round.y - s_round.r, s_round.r * 2, s_round.r * 2);
             using SolidBrush brush2 = new SolidBrush(color);
@@ -248,7 +248,7 @@ namespace GameEditorPlugin.Tools
 
         void drawRoundLineW(Graphics g)
         {
-            var color = intersetctRoundLineW() ? pen2 : pen1;
+            var color = intersectRoundLineW() ? hit_color : miss_color;
             using SolidBrush brush1 = new SolidBrush(color);
             g.FillEllipse(brush1, s_round.x - s_round.r, s_round.y - s_round.r, s_round.r * 2, s_round.r * 2);
             using Pen pen = new Pen(color);
@@ -258,7 +258,7 @@ namespace GameEditorPlugin.Tools
 
         void drawRoundInclude(Graphics g)
         {
-            var color = includeRound() ? pen2 : pen1;
+            var color = includeRound() ? hit_color : miss_color;
             using Pen pen = new Pen(color);
             g.DrawEllipse(pen, s_round.x - s_round.r, s_round.y - s_round.r, s_round.r * 2, s_round.r * 2);
             using Pen p2 = new Pen(color);
@@ -268,7 +268,7 @@ namespace GameEditorPlugin.Tools
 
         void drawFanRound(Graphics g)
         {
-            var color = intersectFanRound() ? pen2 : pen1;
+            var color = intersectFanRound() ? hit_color : miss_color;
             using SolidBrush brush1 = new SolidBrush(color);
             // FillPie takes degrees. Adding a full turn keeps the start angle non-negative without
             // moving it. For example, direction 0 with spread π/2 starts at 7π/4 (315°) and sweeps

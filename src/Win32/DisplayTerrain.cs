@@ -176,7 +176,7 @@ namespace GameEditorPlugin.Win32
         /// Draws each visible object that meets bounds, translated to its position: render_begin,
         /// render, render_end; then, in pixels, its HP bar and name when asked.
         /// </summary>
-        protected void drawObjectes<T>(Graphics g, RectangleF bounds, IEnumerable<T> objects, bool showHP = false, bool showName = false) where T : DisplayObject
+        protected void drawObjects<T>(Graphics g, RectangleF bounds, IEnumerable<T> objects, bool showHP = false, bool showName = false) where T : DisplayObject
         {
             foreach (T obj in objects)
             {

@@ -31,8 +31,8 @@ namespace GameEditorPlugin.Win32.BattleClient
 
         public override void render(Graphics g)
         {
-            float ss = 1.0f / world.getCameraScale();
-            pen.Width = ss;
+            float penWidth = 1.0f / world.getCameraScale();
+            pen.Width = penWidth;
             if (mIsRect)
             {
                 g.FillRectangle(brush, mLocalBounds);
@@ -71,15 +71,15 @@ namespace GameEditorPlugin.Win32.BattleClient
         {
             if (world.ShowFlagName)
             {
-                SizeF ff = g.MeasureString(Name, font);
-                g.DrawString(this.LayerFlag.Name, font, brush, -ff.Width / 2, -ff.Height);
+                SizeF size = g.MeasureString(Name, font);
+                g.DrawString(this.LayerFlag.Name, font, brush, -size.Width / 2, -size.Height);
             }
         }
 
         public override void render(Graphics g)
         {
-            float sz = 1.0f / world.getCameraScale();
-            pen.Width = sz;
+            float penWidth = 1.0f / world.getCameraScale();
+            pen.Width = penWidth;
             var data = LayerFlag.Data;
             if (LayerFlag.Enable && data.Blockable)
             {

@@ -15,10 +15,10 @@ namespace GameEditorPlugin.Win32.BattleClient
         /// The dash and gap are each one eighth of the body size, so the dashing grows with the
         /// item; without Info the body size is 1, as the fallback bounds below.
         /// </summary>
-        public DisplayGameItem(DisplayLayerWorld wd, ZoneItem spell):base(wd,spell)
+        public DisplayGameItem(DisplayLayerWorld wd, ZoneItem item):base(wd,item)
         {
-            Data = spell;
-            Info = spell.Info;
+            Data = item;
+            Info = item.Info;
             pen = new Pen(Color.Red);
             pen.DashStyle = DashStyle.Custom;
             float size = Info != null ? Info.BodySize : 1;
@@ -43,14 +43,14 @@ namespace GameEditorPlugin.Win32.BattleClient
             {
                 if (world.Layer.IsPickableItem(world.Layer.Actor, Data, false))
                 {
-                    using SolidBrush Bound = new SolidBrush(Color.FromArgb(128, 255, 255, 0));
-                    g.FillEllipse(Bound, mLocalBounds);
+                    using SolidBrush fill = new SolidBrush(Color.FromArgb(128, 255, 255, 0));
+                    g.FillEllipse(fill, mLocalBounds);
                 }
             }
             // Sets the pen width after the fill and before the outline so the ring stays about one
             // screen pixel wide at any zoom.
-            float second = 1.0f / world.getCameraScale();
-            pen.Width = second;
+            float penWidth = 1.0f / world.getCameraScale();
+            pen.Width = penWidth;
             g.DrawEllipse(pen, mLocalBounds);
             RenderDirection(g, pen, Data.Direction, Info != null ? Info.BodySize : 1);
         }

@@ -38,8 +38,8 @@ namespace GameEditorPlugin.Win32.BattleClient
         {
             // Dividing by the camera scale keeps outlines about one screen pixel wide at any zoom,
             // e.g. a scale of 4 gives a width of 0.25 world units.
-            float second = 1.0f / world.getCameraScale();
-            pen.Width = second;
+            float penWidth = 1.0f / world.getCameraScale();
+            pen.Width = penWidth;
             if (Info != null) RenderAttackShape(g, pen, Info.BodyShape, Data.Direction, Data.BodySize, Data.Distance, Data.Info.FanAngle,Data.Info.RectWide, 0,Data.Target);
         }
 

@@ -13,7 +13,7 @@ namespace GameEditorPlugin.Win32.BattleClient
     {
         public readonly ZoneUnit Data;
         public readonly UnitInfo Info;
-        private static HashMap<CommonAI.Zone.Helper.UnitActionStatus, SolidBrush> status_bursh = new HashMap<CommonAI.Zone.Helper.UnitActionStatus, SolidBrush>();
+        private static HashMap<CommonAI.Zone.Helper.UnitActionStatus, SolidBrush> status_brush = new HashMap<CommonAI.Zone.Helper.UnitActionStatus, SolidBrush>();
         protected Brush brush_dead = new SolidBrush(Color.FromArgb(128, 255, 255, 255));
         protected Pen pen_attack = new Pen(Color.FromArgb(128, 255, 0, 0));
         protected Pen pen_guard = new Pen(Color.FromArgb(128, 255, 255, 0));
@@ -28,17 +28,17 @@ namespace GameEditorPlugin.Win32.BattleClient
 
         static DisplayGameUnit()
         {
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.AssetLock] = new SolidBrush(Color.FromArgb(255, 64, 64, 64));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.Normal] = new SolidBrush(Color.FromArgb(0, 0, 0, 0));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.Attack] = new SolidBrush(Color.FromArgb(128, 255, 0, 0));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.Action] = new SolidBrush(Color.FromArgb(128, 64, 64, 64));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.Move] = new SolidBrush(Color.FromArgb(128, 0, 0, 255));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.Pos] = new SolidBrush(Color.FromArgb(128, 255, 255, 0));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.Linking] = new SolidBrush(Color.FromArgb(128, 255, 255, 255));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.StrongLink] = new SolidBrush(Color.FromArgb(128, 255, 128, 128));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.SkillLink] = new SolidBrush(Color.FromArgb(128, 255, 128, 128));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.Hit] = new SolidBrush(Color.FromArgb(128, 128, 128, 128));
-            status_bursh[CommonAI.Zone.Helper.UnitActionStatus.Dizzy] = new SolidBrush(Color.FromArgb(128, 0, 255, 255));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.AssetLock] = new SolidBrush(Color.FromArgb(255, 64, 64, 64));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.Normal] = new SolidBrush(Color.FromArgb(0, 0, 0, 0));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.Attack] = new SolidBrush(Color.FromArgb(128, 255, 0, 0));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.Action] = new SolidBrush(Color.FromArgb(128, 64, 64, 64));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.Move] = new SolidBrush(Color.FromArgb(128, 0, 0, 255));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.Pos] = new SolidBrush(Color.FromArgb(128, 255, 255, 0));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.Linking] = new SolidBrush(Color.FromArgb(128, 255, 255, 255));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.StrongLink] = new SolidBrush(Color.FromArgb(128, 255, 128, 128));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.SkillLink] = new SolidBrush(Color.FromArgb(128, 255, 128, 128));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.Hit] = new SolidBrush(Color.FromArgb(128, 128, 128, 128));
+            status_brush[CommonAI.Zone.Helper.UnitActionStatus.Dizzy] = new SolidBrush(Color.FromArgb(128, 0, 255, 255));
         }
 
         public DisplayGameUnit(DisplayLayerWorld wd, ZoneUnit unit)
@@ -104,19 +104,19 @@ namespace GameEditorPlugin.Win32.BattleClient
 
         public override void render(Graphics g)
         {
-            float second = 1.0f / world.getCameraScale();
-            pen.Width = second;
-            pen_path.Width = second;
-            pen_attack.Width = second;
-            pen_guard.Width = second;
-            pen_hit.Width = second;
-            DisplayLayerWorld.pen_write.Width = second;
+            float penWidth = 1.0f / world.getCameraScale();
+            pen.Width = penWidth;
+            pen_path.Width = penWidth;
+            pen_attack.Width = penWidth;
+            pen_guard.Width = penWidth;
+            pen_hit.Width = penWidth;
+            DisplayLayerWorld.pen_white.Width = penWidth;
             // Without Info the body size is 1, as the fallback bounds.
             float s = Info != null ? Info.BodySize : 1;
             if (s > 0)
             {
                 SolidBrush brush1;
-                if (status_bursh.TryGetValue(Data.CurrentState, out brush1))
+                if (status_brush.TryGetValue(Data.CurrentState, out brush1))
                 {
                     g.FillPie(brush1, -s, -s, s * 2, s * 2, 0, 360);
                 }
@@ -158,7 +158,7 @@ namespace GameEditorPlugin.Win32.BattleClient
             }
             if (world.SelectedObject == this)
             {
-                g.DrawRectangle(DisplayLayerWorld.pen_write, -s, -s, s * 2, s * 2);
+                g.DrawRectangle(DisplayLayerWorld.pen_white, -s, -s, s * 2, s * 2);
             }
 
             if (OnRender != null)

@@ -53,8 +53,8 @@ namespace GameEditorPlugin.Win32.BattleClient
         /// </summary>
         public override void renderName(Graphics g, Font font, Brush brush)
         {
-            SizeF ff = g.MeasureString(mObj.DisplayName, font);
-            g.DrawString(mObj.DisplayName, font, brush, -ff.Width / 2, -ff.Height);
+            SizeF size = g.MeasureString(mObj.DisplayName, font);
+            g.DrawString(mObj.DisplayName, font, brush, -size.Width / 2, -size.Height);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace GameEditorPlugin.Win32.BattleClient
         /// <summary>Drawn in world space after the objects.</summary>
         public event OnRenderHandler OnRenderLayer;
 
-        public static Pen pen_write = new Pen(Color.White);
+        public static Pen pen_white = new Pen(Color.White);
 
         [Desc("显示血条", "show")]
         public bool ShowHP = false;
@@ -145,7 +145,7 @@ namespace GameEditorPlugin.Win32.BattleClient
         #region render
         protected override void renderObjects(Graphics g, RectangleF worldBounds)
         {
-            drawObjectes(g, worldBounds, flags, false, true);
+            drawObjects(g, worldBounds, flags, false, true);
             List<DisplayLayerObject> items = new List<DisplayLayerObject>(), units = new List<DisplayLayerObject>(), spells = new List<DisplayLayerObject>();
             foreach (DisplayLayerObject d in objects.Values)
             {
@@ -153,9 +153,9 @@ namespace GameEditorPlugin.Win32.BattleClient
                 else if (d is DisplayGameItem) items.Add(d);
                 else spells.Add(d);
             }
-            drawObjectes(g, worldBounds, items, false, true);
-            drawObjectes(g, worldBounds, units, ShowHP, true);
-            drawObjectes(g, worldBounds, spells, false, false);
+            drawObjects(g, worldBounds, items, false, true);
+            drawObjects(g, worldBounds, units, ShowHP, true);
+            drawObjects(g, worldBounds, spells, false, false);
             if (OnRenderLayer != null) OnRenderLayer(g, this);
         }
 

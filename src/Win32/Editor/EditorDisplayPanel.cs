@@ -33,8 +33,8 @@ namespace GameEditorPlugin.Win32.Editor
         #endregion
 
         #region 交互
-        private Vector2 pic_lastMouesDown;
-        private Vector2 pic_lastMouesPos;
+        private Vector2 pic_lastMouseDown;
+        private Vector2 pic_lastMousePos;
         private Vector2 pic_lastCameraPos;
         private EditorObject pic_lastPickObj;
         private Vector2 pic_lastPickObjOffset = null;
@@ -308,10 +308,10 @@ namespace GameEditorPlugin.Win32.Editor
                     h);
             }
 
-            if (pic_lastMouesPos != null)
+            if (pic_lastMousePos != null)
             {
-                float wx = world.screenToWorldX(pic_lastMouesPos.X);
-                float wy = world.screenToWorldY(pic_lastMouesPos.Y);
+                float wx = world.screenToWorldX(pic_lastMousePos.X);
+                float wy = world.screenToWorldY(pic_lastMousePos.Y);
 
                 float ww = world.CellW;
                 float wh = world.CellH;
@@ -343,10 +343,10 @@ namespace GameEditorPlugin.Win32.Editor
 
         private void draw_mode_object(PaintEventArgs e)
         {
-            if (pic_lastMouesPos != null)
+            if (pic_lastMousePos != null)
             {
-                float wx = world.screenToWorldX(pic_lastMouesPos.X);
-                float wy = world.screenToWorldY(pic_lastMouesPos.Y);
+                float wx = world.screenToWorldX(pic_lastMousePos.X);
+                float wy = world.screenToWorldY(pic_lastMousePos.Y);
                 e.Graphics.DrawString(string.Format("Mouse=({0} , {1})", wx.ToString("#0.0"), wy.ToString("#0.0")),
                     this.Font, this.tip_brush_h, 0, 1);
             }
@@ -420,11 +420,11 @@ namespace GameEditorPlugin.Win32.Editor
             // Without a scene there is nothing to pick, paint or pan.
             if (world == null) return;
             // Recorded on press, so previews and the terrain fill work before any mouse move.
-            pic_lastMouesPos = new Vector2(e.X, e.Y);
+            pic_lastMousePos = new Vector2(e.X, e.Y);
 
             if (e.Button == MouseButtons.Right)
             {
-                pic_lastMouesDown = new Vector2(e.X, e.Y);
+                pic_lastMouseDown = new Vector2(e.X, e.Y);
                 pic_lastCameraPos = new Vector2(world.CameraX, world.CameraY);
             }
             else if (e.Button == MouseButtons.Left)
@@ -472,16 +472,16 @@ namespace GameEditorPlugin.Win32.Editor
         #region 拖拽调整路点坐标
         private void pictureBox1_MouseMove(object sender, MouseEventArgs e)
         {
-            pic_lastMouesPos = new Vector2(e.X, e.Y);
+            pic_lastMousePos = new Vector2(e.X, e.Y);
             if (world == null) return;
 
             if (e.Button == MouseButtons.Right)
             {
-                if (pic_lastMouesDown != null)
+                if (pic_lastMouseDown != null)
                 {
                     // 两点一线
-                    var mc_x = pic_lastCameraPos.X + world.screenToWorldSizeX(pic_lastMouesDown.X - e.X);
-                    var mc_y = pic_lastCameraPos.Y + world.screenToWorldSizeY(pic_lastMouesDown.Y - e.Y);
+                    var mc_x = pic_lastCameraPos.X + world.screenToWorldSizeX(pic_lastMouseDown.X - e.X);
+                    var mc_y = pic_lastCameraPos.Y + world.screenToWorldSizeY(pic_lastMouseDown.Y - e.Y);
 
                     world.setCamera(mc_x, mc_y);
                     rsp_CameraChanged();
@@ -549,9 +549,9 @@ namespace GameEditorPlugin.Win32.Editor
 
         private void pictureBox1_MouseUp(object sender, MouseEventArgs e)
         {
-            // Clearing pic_lastMouesDown stops panning, because MouseMove checks it.
-            // pic_lastMouesPos is kept so the previews stay put.
-            pic_lastMouesDown = null;
+            // Clearing pic_lastMouseDown stops panning, because MouseMove checks it.
+            // pic_lastMousePos is kept so the previews stay put.
+            pic_lastMouseDown = null;
             pic_lastCameraPos = null;
             pic_lastPickObj = null;
             pic_lastPickObjOffset = null;

@@ -11,7 +11,7 @@ namespace GameEditorPlugin.Win32.Editor
         private readonly SceneObjectData Data;
         public readonly EditorWorld world;
         public readonly Pen pen;
-        public readonly Pen pen_hight;
+        public readonly Pen pen_highlight;
         public readonly SolidBrush brush;
         public bool Selected = false;
 
@@ -23,7 +23,7 @@ namespace GameEditorPlugin.Win32.Editor
             this.world = wd;
             this.Data = data;
             this.pen = new Pen(Color.FromArgb(data.Color));
-            this.pen_hight = new Pen(Color.White);
+            this.pen_highlight = new Pen(Color.White);
             this.brush = new SolidBrush(Color.FromArgb(data.Color));
         }
         public virtual bool touch(float x, float y)
@@ -45,7 +45,7 @@ namespace GameEditorPlugin.Win32.Editor
             // Pen widths are set to one screen pixel by dividing by the camera scale, since
             // drawing happens in world units that GDI+ scales.
             float w = 1 / world.getCameraScale();
-            this.pen.Width = this.pen_hight.Width = w;
+            this.pen.Width = this.pen_highlight.Width = w;
         }
         public override void render_end(Graphics g)
         {
@@ -56,13 +56,13 @@ namespace GameEditorPlugin.Win32.Editor
 
         protected virtual void render_selected(Graphics g)
         {
-            g.DrawEllipse(this.pen_hight, this.LocalBounds);
+            g.DrawEllipse(this.pen_highlight, this.LocalBounds);
             if (this.IsDirectionality)
             {
                 // The direction line reaches 1.25 times half the larger side, so it sticks out
                 // past the highlight ellipse.
                 float cs = (float)Math.Max(this.LocalBounds.Width, this.LocalBounds.Height) * 1.25f * 0.5f;
-                g.DrawLine(this.pen_hight, 0, 0, (float)Math.Cos(Direction) * cs, (float)Math.Sin(Direction) * cs);
+                g.DrawLine(this.pen_highlight, 0, 0, (float)Math.Cos(Direction) * cs, (float)Math.Sin(Direction) * cs);
             }
         }
         public virtual void render_in_terrain(Graphics g){ }
@@ -109,7 +109,7 @@ namespace GameEditorPlugin.Win32.Editor
         {
             float w = 1 / world.getCameraScale();
             var p1 = this.pen;
-            var p2 = this.pen_hight;
+            var p2 = this.pen_highlight;
             // The static hit body and guard range pens are shared by all units, so their width is
             // reset on every draw to the current scale.
             p2.Width = p1.Width = pen_hitbody.Width = pen_guardrange.Width = w;
@@ -126,7 +126,7 @@ namespace GameEditorPlugin.Win32.Editor
                     g.DrawArc(pen_hitbody, -Info.BodyHitSize, -Info.BodyHitSize, Info.BodyHitSize * 2, Info.BodyHitSize * 2, 0, 360);
                     g.DrawArc(pen_guardrange, -Info.GuardRange, -Info.GuardRange, Info.GuardRange * 2, Info.GuardRange * 2, 0, 360);
                 }
-                g.DrawLine(this.pen_hight, 0, 0, (float)Math.Cos(this.Data.Direction) * mLocalBounds.Width, (float)Math.Sin(this.Data.Direction) * mLocalBounds.Width);
+                g.DrawLine(this.pen_highlight, 0, 0, (float)Math.Cos(this.Data.Direction) * mLocalBounds.Width, (float)Math.Sin(this.Data.Direction) * mLocalBounds.Width);
             }
             else
             {
@@ -172,13 +172,13 @@ namespace GameEditorPlugin.Win32.Editor
         public override void render(Graphics g)
         {
             float w = 1 / world.getCameraScale();
-            this.pen.Width = this.pen_hight.Width = w;
+            this.pen.Width = this.pen_highlight.Width = w;
             g.DrawEllipse(this.pen, mLocalBounds);
 
             if (Selected)
             {
                 g.FillEllipse(this.brush, mLocalBounds);
-                g.DrawLine(this.pen_hight, 0, 0, (float)Math.Cos(this.Data.Direction) * mLocalBounds.Width, (float)Math.Sin(this.Data.Direction) * mLocalBounds.Width);
+                g.DrawLine(this.pen_highlight, 0, 0, (float)Math.Cos(this.Data.Direction) * mLocalBounds.Width, (float)Math.Sin(this.Data.Direction) * mLocalBounds.Width);
             }
             else
             {
@@ -246,7 +246,7 @@ namespace GameEditorPlugin.Win32.Editor
         public override void render(Graphics g)
         {
             float w = 1 / world.getCameraScale();
-            this.pen.Width = this.pen_hight.Width = w;
+            this.pen.Width = this.pen_highlight.Width = w;
             if (Data.RegionType == RegionData.Shape.Rectangle)
             {
                 g.DrawRectangle(this.pen, -Data.W / 2, -Data.H / 2, Data.W, Data.H);
@@ -342,7 +342,7 @@ namespace GameEditorPlugin.Win32.Editor
         public override void render(Graphics g)
         {
             float w = 1 / world.getCameraScale();
-            this.pen.Width = this.pen_hight.Width = w;
+            this.pen.Width = this.pen_highlight.Width = w;
             if (Data.RegionType == DecorationData.Shape.Rectangle)
             {
                 if (Selected)
@@ -509,7 +509,7 @@ namespace GameEditorPlugin.Win32.Editor
             float w = 1 / world.getCameraScale();
             {
                 var p1 = pen_link;
-                this.pen.Width = this.pen_hight.Width = p1.Width = w;
+                this.pen.Width = this.pen_highlight.Width = p1.Width = w;
             }
             // Links to names that do not resolve to an object are skipped silently.
             if (Data.NextNames != null)
@@ -588,7 +588,7 @@ namespace GameEditorPlugin.Win32.Editor
             {
                 var p1 = this.pen_border;
                 var p2 = this.pen_link;
-                this.pen.Width = this.pen_hight.Width = p2.Width = p1.Width = w;
+                this.pen.Width = this.pen_highlight.Width = p2.Width = p1.Width = w;
             }
             float sr = -4 * w;
             float sw = 8 * w;
@@ -599,7 +599,7 @@ namespace GameEditorPlugin.Win32.Editor
             }
             if (Selected)
             {
-                g.DrawRectangle(this.pen_hight, -Data.W / 2, -Data.H / 2, Data.W, Data.H);
+                g.DrawRectangle(this.pen_highlight, -Data.W / 2, -Data.H / 2, Data.W, Data.H);
             }
             // The overlay is marked for rebuild when the world flags all areas dirty or when
             // position or size changed since the last frame; the cached values are then refreshed

@@ -15,7 +15,7 @@ namespace GameEditorPlugin.Win32.Editor
         public CommonAI.Zone.Helper.ZoneManhattanMap ManhattanMap { get { return mmap; } }
         private CommonAI.Zone.Helper.ManhattanMapAreaGenerator mmap_area_gen;
         public CommonAI.Zone.Helper.ManhattanMapAreaGenerator MapAreaGenerator { get { return mmap_area_gen; } }
-        private CommonLang.HashMap<string, EditorObject> objectes = new CommonLang.HashMap<string, EditorObject>();
+        private CommonLang.HashMap<string, EditorObject> objects = new CommonLang.HashMap<string, EditorObject>();
         private HashSet<RspZoneFlagChanged> fill_stack = new HashSet<RspZoneFlagChanged>();
         //name font
         private SolidBrush name_brush = new SolidBrush(Color.White);
@@ -165,20 +165,20 @@ namespace GameEditorPlugin.Win32.Editor
         }
         public void RenameObject(MsgRenameObject msg)
         {
-            EditorObject obj = this.objectes.RemoveByKey(msg.SrcName);
+            EditorObject obj = this.objects.RemoveByKey(msg.SrcName);
             if (obj != null)
             {
                 obj.Name = msg.DstName;
-                this.objectes.Put(obj.Name, obj);
+                this.objects.Put(obj.Name, obj);
             }
         }
         public void RemoveObject(MsgRemoveObject msg)
         {
-            this.objectes.RemoveByKey(msg.Name);
+            this.objects.RemoveByKey(msg.Name);
         }
         public void SelectObject(MsgSelectObject msg)
         {
-            EditorObject obj = this.objectes.Get(msg.Name);
+            EditorObject obj = this.objects.Get(msg.Name);
             // The object being selected is excluded so no deselect message is sent for it.
             DeselectAll(obj);
             if (obj != null)
@@ -198,7 +198,7 @@ namespace GameEditorPlugin.Win32.Editor
 
         protected override void renderObjects(Graphics g, RectangleF worldBounds)
         {
-            drawObjectes(g, worldBounds, this.objectes.Values);
+            drawObjects(g, worldBounds, this.objects.Values);
             //draw grid
             if (owner.ShowGrid || owner.LastMode.Mode == EditorMode.EM_TERRAIN_EDIT)
             {
@@ -215,7 +215,7 @@ namespace GameEditorPlugin.Win32.Editor
             // Objects draw into the terrain layer after the base terrain, so they appear on top of
             // it.
             base.renderTerrain(g, rect);
-            foreach (EditorObject item in this.objectes.Values)
+            foreach (EditorObject item in this.objects.Values)
             {
                 item.render_in_terrain(g);
             }
@@ -226,7 +226,7 @@ namespace GameEditorPlugin.Win32.Editor
             bool isShowAll = EditorDisplayPanel.ShowAll;
             // Only objects whose world bounds meet the visible rectangle get a label, which keeps
             // per-frame text drawing small.
-            foreach (EditorObject item in this.objectes.Values)
+            foreach (EditorObject item in this.objects.Values)
             {
                 if (isShowAll || item.Pickable)
                 {
@@ -252,14 +252,14 @@ namespace GameEditorPlugin.Win32.Editor
 
         public EditorObject GetObject(string name)
         {
-            return this.objectes.Get(name);
+            return this.objects.Get(name);
         }
         private void AddObject(EditorObject obj)
         {
             // An object with the same name is replaced. If the replaced object was the selected
             // one, the new object takes over the selection.
-            var last = this.objectes.RemoveByKey(obj.Name);
-            this.objectes.Add(obj.Name, obj);
+            var last = this.objects.RemoveByKey(obj.Name);
+            this.objects.Add(obj.Name, obj);
             if (last != null && this.SelectedObject == last)
             {
                 this.SelectedObject = obj;
@@ -269,7 +269,7 @@ namespace GameEditorPlugin.Win32.Editor
         public void DeselectAll(EditorObject exclude = null)
         {
             this.SelectedObject = null;
-            foreach (EditorObject item in this.objectes.Values)
+            foreach (EditorObject item in this.objects.Values)
             {
                 if (item != exclude)
                 {
@@ -308,7 +308,7 @@ namespace GameEditorPlugin.Win32.Editor
         {
             //全部显示还是只显示可以选中的对象
             bool isShowAll = EditorDisplayPanel.ShowAll;
-            foreach (EditorObject item in this.objectes.Values)
+            foreach (EditorObject item in this.objects.Values)
             {
                 if (isShowAll || item.Pickable)
                 {
@@ -326,7 +326,7 @@ namespace GameEditorPlugin.Win32.Editor
             bool isShowAll = EditorDisplayPanel.ShowAll;
             // The first object hit in iteration order wins. On a hit, the other objects keep their
             // selected state.
-            foreach (EditorObject item in this.objectes.Values)
+            foreach (EditorObject item in this.objects.Values)
             {
                 if (isShowAll || item.Pickable)
                 {

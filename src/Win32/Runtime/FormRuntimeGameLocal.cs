@@ -39,7 +39,7 @@ namespace GameEditorPlugin.Win32.Runtime
         private long lastUpdateTimeMS;
         private float mouseX;
         private float mouseY;
-        private Vector2 pic_lastMouesDown;
+        private Vector2 pic_lastMouseDown;
         private Vector2 pic_lastCameraPos;
         private Timer timer2;
         private ToolStripButton btn_Play;
@@ -85,7 +85,7 @@ namespace GameEditorPlugin.Win32.Runtime
         private ToolStripMenuItem chkNoRender;
         private ToolStripMenuItem gCToolStripMenuItem;
         private ToolStripMenuItem 模拟任务ToolStripMenuItem;
-        private ToolStripMenuItem btn_QuestAccpetR2B;
+        private ToolStripMenuItem btn_QuestAcceptR2B;
         private ToolStripMenuItem btn_QuestDropR2B;
         private ToolStripSeparator toolStripMenuItem4;
         private ToolStripMenuItem btn_QuestStatusChangeR2B;
@@ -376,7 +376,7 @@ namespace GameEditorPlugin.Win32.Runtime
             this.pictureBox1.Focus();
             try
             {
-                this.pic_lastMouesDown = new Vector2(e.Location.X, e.Location.Y);
+                this.pic_lastMouseDown = new Vector2(e.Location.X, e.Location.Y);
                 if (this.world != null)
                 {
                     this.mouseX = this.world.screenToWorldX(e.X);
@@ -499,14 +499,14 @@ namespace GameEditorPlugin.Win32.Runtime
                     {
                         if (e.Button == System.Windows.Forms.MouseButtons.Right)
                         {
-                            if (this.pic_lastMouesDown != null)
+                            if (this.pic_lastMouseDown != null)
                             {
                                 // The camera is moved relative to its position at mouse-down by
                                 // the screen drag converted to world size. Dragging the cursor
                                 // right therefore moves the camera left, and the scene follows the
                                 // cursor.
-                                float xx = pic_lastCameraPos.X + this.world.screenToWorldSizeX(this.pic_lastMouesDown.X - e.X);
-                                float yy = pic_lastCameraPos.Y + this.world.screenToWorldSizeY(this.pic_lastMouesDown.Y - e.Y);
+                                float xx = pic_lastCameraPos.X + this.world.screenToWorldSizeX(this.pic_lastMouseDown.X - e.X);
+                                float yy = pic_lastCameraPos.Y + this.world.screenToWorldSizeY(this.pic_lastMouseDown.Y - e.Y);
                                 this.world.setCamera(xx, yy);
                             }
                         }
@@ -548,7 +548,7 @@ namespace GameEditorPlugin.Win32.Runtime
             try
             {
                 // Clearing the mouse-down point ends any camera drag in MouseMove.
-                this.pic_lastMouesDown = null;
+                this.pic_lastMouseDown = null;
                 this.pic_lastCameraPos = null;
                 if (this.world != null)
                 {
@@ -796,7 +796,7 @@ namespace GameEditorPlugin.Win32.Runtime
             
         }
 
-        protected virtual void btn_QuestAccpetR2B_Click(object sender, EventArgs e)
+        protected virtual void btn_QuestAcceptR2B_Click(object sender, EventArgs e)
         {
             if (this.world != null && this.world.Battle.Actor != null)
             {
@@ -961,7 +961,7 @@ namespace GameEditorPlugin.Win32.Runtime
             this.btn_CleanBuff = new System.Windows.Forms.ToolStripMenuItem();
             this.pickUnitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.模拟任务ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.btn_QuestAccpetR2B = new System.Windows.Forms.ToolStripMenuItem();
+            this.btn_QuestAcceptR2B = new System.Windows.Forms.ToolStripMenuItem();
             this.btn_QuestStatusChangeR2B = new System.Windows.Forms.ToolStripMenuItem();
             this.btn_QuestCommitR2B = new System.Windows.Forms.ToolStripMenuItem();
             this.btn_QuestDropR2B = new System.Windows.Forms.ToolStripMenuItem();
@@ -1256,7 +1256,7 @@ namespace GameEditorPlugin.Win32.Runtime
             // 模拟任务ToolStripMenuItem
             // 
             this.模拟任务ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.btn_QuestAccpetR2B,
+            this.btn_QuestAcceptR2B,
             this.btn_QuestStatusChangeR2B,
             this.btn_QuestCommitR2B,
             this.btn_QuestDropR2B});
@@ -1264,12 +1264,12 @@ namespace GameEditorPlugin.Win32.Runtime
             this.模拟任务ToolStripMenuItem.Size = new System.Drawing.Size(129, 22);
             this.模拟任务ToolStripMenuItem.Text = "模拟任务";
             // 
-            // btn_QuestAccpetR2B
+            // btn_QuestAcceptR2B
             // 
-            this.btn_QuestAccpetR2B.Name = "btn_QuestAccpetR2B";
-            this.btn_QuestAccpetR2B.Size = new System.Drawing.Size(184, 22);
-            this.btn_QuestAccpetR2B.Text = "游戏服接取任务";
-            this.btn_QuestAccpetR2B.Click += new System.EventHandler(this.btn_QuestAccpetR2B_Click);
+            this.btn_QuestAcceptR2B.Name = "btn_QuestAcceptR2B";
+            this.btn_QuestAcceptR2B.Size = new System.Drawing.Size(184, 22);
+            this.btn_QuestAcceptR2B.Text = "游戏服接取任务";
+            this.btn_QuestAcceptR2B.Click += new System.EventHandler(this.btn_QuestAcceptR2B_Click);
             // 
             // btn_QuestStatusChangeR2B
             // 

@@ -76,7 +76,7 @@ namespace GameEditorPlugin.Win32.Runtime
         private float mouseX;
         private float mouseY;
 
-        private Vector2 pic_lastMouesDown;
+        private Vector2 pic_lastMouseDown;
         private Vector2 pic_lastCameraPos;
 
         public System.Windows.Forms.Timer timer1;
@@ -404,12 +404,12 @@ namespace GameEditorPlugin.Win32.Runtime
             // longer than one real interval. Example: intervalMS 33 and TurboX 2.5 give 82, run as
             // 33, 33, 16. At TurboX 0.1 that becomes one 3 ms step. Zero or a negative TurboX runs
             // no steps, so the battle pauses while flushing and rendering go on.
-            int tColdDown = (int)(intervalMS * TurboX);
-            while (tColdDown > 0)
+            int turboMS = (int)(intervalMS * TurboX);
+            while (turboMS > 0)
             {
-                int delta = Math.Min(tColdDown, intervalMS);
+                int delta = Math.Min(turboMS, intervalMS);
                 this.display.update(delta);
-                tColdDown -= intervalMS;
+                turboMS -= intervalMS;
             }
             this.display.update_flush();
             // 渲染更新
@@ -515,7 +515,7 @@ namespace GameEditorPlugin.Win32.Runtime
             {
                 if (this.battle != null)
                 {
-                    this.pic_lastMouesDown = new Vector2(e.Location.X, e.Location.Y);
+                    this.pic_lastMouseDown = new Vector2(e.Location.X, e.Location.Y);
                     this.pic_lastCameraPos = new Vector2(this.display.CameraX, this.display.CameraY);
                     float realmouseX = this.mouseX = this.display.screenToWorldX(e.X);
                     float realmouseY = this.mouseY = this.display.screenToWorldY(e.Y);
@@ -636,14 +636,14 @@ namespace GameEditorPlugin.Win32.Runtime
                         if (IsFreeView)
                         {
                             // 自由视角下，右键是拖拽镜头
-                            if (pic_lastMouesDown != null)
+                            if (pic_lastMouseDown != null)
                             {
                                 // The offset is measured from the mouse-down anchor, not the
                                 // previous move, so the camera is always anchor camera plus the
                                 // total drag and no error builds up. Moving the mouse left gives a
                                 // positive screen delta, so camera X grows.
-                                float worldDeltaX = this.display.screenToWorldSizeX(pic_lastMouesDown.X - e.X);
-                                float worldDeltaY = this.display.screenToWorldSizeY(pic_lastMouesDown.Y - e.Y);
+                                float worldDeltaX = this.display.screenToWorldSizeX(pic_lastMouseDown.X - e.X);
+                                float worldDeltaY = this.display.screenToWorldSizeY(pic_lastMouseDown.Y - e.Y);
                                 this.display.setCamera(this.pic_lastCameraPos.X + worldDeltaX, this.pic_lastCameraPos.Y + worldDeltaY);
                             }
                         }
@@ -676,7 +676,7 @@ namespace GameEditorPlugin.Win32.Runtime
         {
             // A null anchor marks that no drag is in progress. The move stop is sent on release of
             // any button.
-            pic_lastMouesDown = null;
+            pic_lastMouseDown = null;
             pic_lastCameraPos = null;
 
             if (this.battle !=null)
