@@ -266,16 +266,10 @@ namespace GameEditorPlugin.Tools
 
             public override void render(Graphics g)
             {
-                Pen pen_point = this.pen_point;
-                Pen pen_space_div_next = this.pen_space_div_next;
-                Pen pen_space_div = this.pen_space_div;
-                Pen pen_begin = this.pen_begin;
-                Pen pen = this.path_pen;
-
                 // Pen widths are set to the inverse of the camera scale so lines stay about one
                 // screen pixel wide at any zoom. For example, scale 4 gives a width of 0.25 world
                 // units. This must run before base.render, which draws with these pens.
-                pen_path_begin.Width = pen_ray.Width = pen.Width = pen_begin.Width = pen_space_div.Width = pen_space_div_next.Width = pen_point.Width = 1.0F / getCameraScale();
+                pen_path_begin.Width = pen_ray.Width = path_pen.Width = pen_begin.Width = pen_space_div.Width = pen_space_div_next.Width = pen_point.Width = 1.0F / getCameraScale();
 
                 base.render(g);
             }
@@ -531,7 +525,7 @@ namespace GameEditorPlugin.Tools
                 {
                     // A checked Fill button paints blocked cells. Otherwise Clean is checked and
                     // clears them to 0.
-                    display.FillTerrain(btn_FillTerrain.Checked ? true : false);
+                    display.FillTerrain(btn_FillTerrain.Checked);
                 }
             }
             else if (mPathBegin == null)
@@ -578,7 +572,7 @@ namespace GameEditorPlugin.Tools
                 display.SetPointer(sx, sy, r);
                 if (e.Button == System.Windows.Forms.MouseButtons.Left)
                 {
-                    display.FillTerrain(btn_FillTerrain.Checked ? true : false);
+                    display.FillTerrain(btn_FillTerrain.Checked);
                 }
             }
             else if (btn_FreeMove.Checked)

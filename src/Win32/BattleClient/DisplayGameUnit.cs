@@ -87,18 +87,10 @@ namespace GameEditorPlugin.Win32.BattleClient
 
         private void doEvent(ZoneObject obj, CommonAI.Zone.ObjectEvent e)
         {
-            if (e is UnitLaunchSkillEvent)
-            {
-                var le = (UnitLaunchSkillEvent)e;
-            }
-            else if (e is UnitHitEvent)
+            if (e is UnitHitEvent)
             {
                 var he = (UnitHitEvent)e;
                 world.showLog(he.hp.ToString(), X, Y);
-            }
-            else if (e is UnitDeadEvent)
-            {
-                var de = (UnitDeadEvent)e;
             }
         }
 
@@ -137,9 +129,8 @@ namespace GameEditorPlugin.Win32.BattleClient
                 {
                     float range = Data.GetSkillAttackRange(mBaseSkill);
                     g.DrawFan(pen_attack, Data.Direction, range, mBaseSkill.AttackAngle);
-                    if (Data is ZoneActor)
+                    if (Data is ZoneActor de)
                     {
-                        var de = Data as ZoneActor;
                         if (de.CurrentSkillActionData != null && de.CurrentSkillActionData.OverrideAttackShape != null)
                         {
                             var attack = de.CurrentSkillActionData.OverrideAttackShape;

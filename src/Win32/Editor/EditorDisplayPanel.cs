@@ -608,7 +608,7 @@ namespace GameEditorPlugin.Win32.Editor
                 var next = world.TryPickObject(wx, wy);
                 if (next != null)
                 {
-                    var prev = this.CallResetObjectData<PointData>(world.SelectedObject.Name, p => {
+                    this.CallResetObjectData<PointData>(world.SelectedObject.Name, p => {
                         // Toggles the link: an existing link to the clicked object is removed,
                         // otherwise one is added. Clicking the point itself changes nothing.
                         if (next.Name != p.Name)
@@ -636,7 +636,7 @@ namespace GameEditorPlugin.Win32.Editor
                 {
                     // Only a selected waypoint gets linked. The new point is always selected
                     // afterwards.
-                    var result = this.CallResetObjectData<PointData>(prev.Name,
+                    this.CallResetObjectData<PointData>(prev.Name,
                         p => p.NextNames.Add(add.Name));
                 }
                 world.PickObject(add.Name);    

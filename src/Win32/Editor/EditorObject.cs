@@ -61,7 +61,7 @@ namespace GameEditorPlugin.Win32.Editor
             {
                 // The direction line reaches 1.25 times half the larger side, so it sticks out
                 // past the highlight ellipse.
-                float cs = (float)Math.Max(this.LocalBounds.Width, this.LocalBounds.Height) * 1.25f * 0.5f;
+                float cs = Math.Max(this.LocalBounds.Width, this.LocalBounds.Height) * 1.25f * 0.5f;
                 g.DrawLine(this.pen_highlight, 0, 0, (float)Math.Cos(Direction) * cs, (float)Math.Sin(Direction) * cs);
             }
         }
@@ -108,11 +108,9 @@ namespace GameEditorPlugin.Win32.Editor
         public override void render(Graphics g)
         {
             float w = 1 / world.getCameraScale();
-            var p1 = this.pen;
-            var p2 = this.pen_highlight;
             // The static hit body and guard range pens are shared by all units, so their width is
             // reset on every draw to the current scale.
-            p2.Width = p1.Width = pen_hitbody.Width = pen_guardrange.Width = w;
+            this.pen_highlight.Width = this.pen.Width = pen_hitbody.Width = pen_guardrange.Width = w;
 
             g.DrawEllipse(this.pen, mLocalBounds);
 
@@ -421,7 +419,6 @@ namespace GameEditorPlugin.Win32.Editor
             {
                 if (this.Selected || this.Pickable)
                 {
-                    var _this = this;
                     var rect = this.LocalBounds;
                     CommonAI.RTS.Manhattan.AstarManhattan.ForEachTerrainAction foreach_action = (bx, by) =>
                     {
@@ -430,7 +427,7 @@ namespace GameEditorPlugin.Win32.Editor
                         g.FillRectangle(deco_block_brush, bx * this.world.CellW, by * this.world.CellH, this.world.CellW, this.world.CellH);
                     };
                     var map = world.ManhattanMap;
-                    switch (_this.Data.RegionType)
+                    switch (this.Data.RegionType)
                     {
                         case CommonAI.Zone.ZoneEditor.DecorationData.Shape.Rectangle:
                             {
@@ -445,7 +442,7 @@ namespace GameEditorPlugin.Win32.Editor
                         case CommonAI.Zone.ZoneEditor.DecorationData.Shape.Incircle:
                             {
                                 CommonAI.RTS.Manhattan.AstarManhattan.ForEachTerrainEllipse(map,
-                                    _this.X + rect.X, _this.Y + rect.Y,
+                                    this.X + rect.X, this.Y + rect.Y,
                                     rect.Width, rect.Height, foreach_action
                                     );
                                 break;
@@ -454,13 +451,13 @@ namespace GameEditorPlugin.Win32.Editor
                             {
                                 // The strip line is built in map space from the data position,
                                 // unlike the local line used when drawing.
-                                CommonLang.Vector.Line2 line = new CommonLang.Vector.Line2(_this.Data.X, _this.Data.Y, _this.Data.X, _this.Data.Y);
-                                CommonLang.Vector.MathVector.movePolar(line.p, _this.Data.StripDirection, -_this.Data.H / 2);
-                                CommonLang.Vector.MathVector.movePolar(line.q, _this.Data.StripDirection, _this.Data.H / 2);
+                                CommonLang.Vector.Line2 line = new CommonLang.Vector.Line2(this.Data.X, this.Data.Y, this.Data.X, this.Data.Y);
+                                CommonLang.Vector.MathVector.movePolar(line.p, this.Data.StripDirection, -this.Data.H / 2);
+                                CommonLang.Vector.MathVector.movePolar(line.q, this.Data.StripDirection, this.Data.H / 2);
                                 CommonAI.RTS.Manhattan.AstarManhattan.ForEachTerrainStripWidth(map,
                                     line.p.X, line.p.Y,
                                     line.q.X, line.q.Y,
-                                    _this.Data.W / 2,
+                                    this.Data.W / 2,
                                     foreach_action
                                     );
                                 break;
@@ -507,10 +504,7 @@ namespace GameEditorPlugin.Win32.Editor
         public override void render(Graphics g)
         {
             float w = 1 / world.getCameraScale();
-            {
-                var p1 = pen_link;
-                this.pen.Width = this.pen_highlight.Width = p1.Width = w;
-            }
+            this.pen.Width = this.pen_highlight.Width = pen_link.Width = w;
             // Links to names that do not resolve to an object are skipped silently.
             if (Data.NextNames != null)
             {
@@ -585,11 +579,7 @@ namespace GameEditorPlugin.Win32.Editor
         public override void render(Graphics g)
         {
             float w = 1 / world.getCameraScale();
-            {
-                var p1 = this.pen_border;
-                var p2 = this.pen_link;
-                this.pen.Width = this.pen_highlight.Width = p2.Width = p1.Width = w;
-            }
+            this.pen.Width = this.pen_highlight.Width = this.pen_link.Width = this.pen_border.Width = w;
             float sr = -4 * w;
             float sw = 8 * w;
             g.DrawEllipse(this.pen, sr, sr, sw, sw);

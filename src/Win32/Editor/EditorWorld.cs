@@ -59,9 +59,9 @@ namespace GameEditorPlugin.Win32.Editor
             float ch2 = ch / 2;
             // The radius uses only the cell width, so the brush is a circle in world units even
             // when cells are not square.
-            float r = (float)size * cw / 2;
-            float width = (float)size * cw;
-            float height = (float)size * ch;
+            float r = size * cw / 2;
+            float width = size * cw;
+            float height = size * ch;
             // Left and top are snapped down to a cell edge so each loop step lands on a cell
             // origin. For example, with CellW 10, wx 25 and size 3: r is 15, width is 30, and left
             // is 10.

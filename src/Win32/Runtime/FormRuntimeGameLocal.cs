@@ -100,7 +100,7 @@ namespace GameEditorPlugin.Win32.Runtime
             get
             {
                 // Valid only after Load has created the world.
-                return (EditorScene)(world.Battle as BattleLocal).Zone;
+                return world.Battle.Zone;
             }
         }
         public RuntimeGameLocal Battle { get { return this.world; } }
@@ -276,7 +276,7 @@ namespace GameEditorPlugin.Win32.Runtime
             // The larger of the two ratios is used, so the world fills the view on both axes and
             // overflows on the other. For example, a 1011×715 box and a 2000×1000 world give
             // max(0.5055, 0.715) = 0.715.
-            float cameraScale = Math.Max(this.pictureBox1.Width / (float)this.world.Width, this.pictureBox1.Height / (float)this.world.Height);
+            float cameraScale = Math.Max(this.pictureBox1.Width / this.world.Width, this.pictureBox1.Height / this.world.Height);
             this.world.setCameraScale(cameraScale, cameraScale);
         }
         /// <summary>
@@ -487,10 +487,8 @@ namespace GameEditorPlugin.Win32.Runtime
             {
                 if (this.world != null)
                 {
-                    float x;
-                    float y;
-                    this.mouseX = x = this.world.screenToWorldX(e.X);
-                    this.mouseY = y = this.world.screenToWorldY(e.Y);
+                    this.mouseX = this.world.screenToWorldX(e.X);
+                    this.mouseY = this.world.screenToWorldY(e.Y);
 
 
                     // Camera dragging is allowed only when there is no actor or when free view is
@@ -804,7 +802,7 @@ namespace GameEditorPlugin.Win32.Runtime
                 string input = G2DTextDialog.Show("任务ID", "模拟【游戏服->】接取任务");
                 if (input != null)
                 {
-                    (this.Zone as InstanceZone).QuestAdapter.OnQuestAcceptedHandler(this.world.Battle.Actor.PlayerUUID, input);
+                    this.Zone.QuestAdapter.OnQuestAcceptedHandler(this.world.Battle.Actor.PlayerUUID, input);
                 }
             }
         }
@@ -823,7 +821,7 @@ namespace GameEditorPlugin.Win32.Runtime
                     string[] arr = input.Split(new string[] { "\r\n", "\n" }, 3, StringSplitOptions.RemoveEmptyEntries);
                     if (arr.Length >= 3)
                     {
-                        (this.Zone as InstanceZone).QuestAdapter.OnQuestStatusChangedHandler(this.world.Battle.Actor.PlayerUUID, arr[0], arr[1], arr[2]);
+                        this.Zone.QuestAdapter.OnQuestStatusChangedHandler(this.world.Battle.Actor.PlayerUUID, arr[0], arr[1], arr[2]);
                     }
                 }
             }
@@ -836,7 +834,7 @@ namespace GameEditorPlugin.Win32.Runtime
                 string input = G2DTextDialog.Show("任务ID", "模拟【游戏服->】提交任务");
                 if (input != null)
                 {
-                    (this.Zone as InstanceZone).QuestAdapter.OnQuestCommittedHandler(this.world.Battle.Actor.PlayerUUID, input);
+                    this.Zone.QuestAdapter.OnQuestCommittedHandler(this.world.Battle.Actor.PlayerUUID, input);
                 }
             }
         }
@@ -849,7 +847,7 @@ namespace GameEditorPlugin.Win32.Runtime
                 string input = G2DTextDialog.Show("任务ID", "模拟【游戏服->】放弃任务");
                 if (input != null)
                 {
-                    (this.Zone as InstanceZone).QuestAdapter.OnQuestDroppedHandler(this.world.Battle.Actor.PlayerUUID, input);
+                    this.Zone.QuestAdapter.OnQuestDroppedHandler(this.world.Battle.Actor.PlayerUUID, input);
                 }
             }
         }

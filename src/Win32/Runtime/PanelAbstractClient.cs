@@ -295,8 +295,8 @@ namespace GameEditorPlugin.Win32.Runtime
             // overflows. Example: a 695x617 panel over a 1000x500 terrain gives max(0.695, 1.234)
             // = 1.234.
             float scale = Math.Max(
-                this.pictureBox1.Width / (float)battle.Layer.Terrain.TotalWidth,
-                this.pictureBox1.Height / (float)battle.Layer.Terrain.TotalHeight);
+                this.pictureBox1.Width / battle.Layer.Terrain.TotalWidth,
+                this.pictureBox1.Height / battle.Layer.Terrain.TotalHeight);
             this.display.setCameraScale(scale, scale);
         }
 
@@ -681,8 +681,8 @@ namespace GameEditorPlugin.Win32.Runtime
 
             if (this.battle !=null)
             {
-                float realmouseX = this.mouseX = this.display.screenToWorldX(e.X);
-                float realmouseY = this.mouseY = this.display.screenToWorldY(e.Y);
+                this.mouseX = this.display.screenToWorldX(e.X);
+                this.mouseY = this.display.screenToWorldY(e.Y);
                 if (this.battle.Actor != null)
                 {
                     this.battle.Actor.SendUnitStopMove();
@@ -724,7 +724,7 @@ namespace GameEditorPlugin.Win32.Runtime
 
                     // The window is reset on every paint, so resizing the panel takes effect
                     // without a separate handler.
-                    this.display.setWindow(new RectangleF(0f, 0f, (float)this.pictureBox1.Width, (float)this.pictureBox1.Height));
+                    this.display.setWindow(new RectangleF(0f, 0f, this.pictureBox1.Width, this.pictureBox1.Height));
                     if (!this.IsFreeView && this.battle.Actor != null)
                     {
                         this.display.setCamera(this.battle.Actor.X, this.battle.Actor.Y);
