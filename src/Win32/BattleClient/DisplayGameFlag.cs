@@ -1,4 +1,3 @@
-#if !NO_CODES
 namespace GameEditorPlugin.Win32.BattleClient
 {
     using CommonAI.Zone;
@@ -120,4 +119,3 @@ namespace GameEditorPlugin.Win32.BattleClient
         }
     }
 }
-#endif

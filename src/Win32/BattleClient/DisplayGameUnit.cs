@@ -1,4 +1,3 @@
-#if !NO_CODES
 namespace GameEditorPlugin.Win32.BattleClient
 {
     using CommonAI.Zone;
@@ -180,4 +179,3 @@ namespace GameEditorPlugin.Win32.BattleClient
         }
     }
 }
-#endif

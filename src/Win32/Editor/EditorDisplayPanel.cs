@@ -266,11 +266,11 @@ namespace GameEditorPlugin.Win32.Editor
 
             // Mode 1 is terrain painting and 0 is object editing. Any other mode draws only the
             // scene.
-            if(LastMode.Mode == 1)
+            if(LastMode.Mode == EditorMode.EM_TERRAIN_EDIT)
             {
                 draw_mode_terrain(e);
             }
-            else if(LastMode.Mode == 0)
+            else if(LastMode.Mode == EditorMode.EM_OBJECT_EDIT)
             {
                 draw_mode_object(e);
             }
@@ -384,7 +384,7 @@ namespace GameEditorPlugin.Win32.Editor
             this.pictureBox1.Refresh();
 
             // 只响应显示
-            if (LastMode.Mode == 1)
+            if (LastMode.Mode == EditorMode.EM_TERRAIN_EDIT)
             {
                 key_down_mode_terrain(e);
             }
@@ -429,7 +429,7 @@ namespace GameEditorPlugin.Win32.Editor
             }
             else if (e.Button == MouseButtons.Left)
             {
-                if (LastMode.Mode == 0)
+                if (LastMode.Mode == EditorMode.EM_OBJECT_EDIT)
                 {
                     float wx = world.screenToWorldX(e.X);
                     float wy = world.screenToWorldY(e.Y);
@@ -460,7 +460,7 @@ namespace GameEditorPlugin.Win32.Editor
                         }
                     }
                 }
-                else if (LastMode.Mode == 1)
+                else if (LastMode.Mode == EditorMode.EM_TERRAIN_EDIT)
                 {
                     mouse_fill_terrain(e);
                 }
@@ -489,7 +489,7 @@ namespace GameEditorPlugin.Win32.Editor
             }
             else if(e.Button == MouseButtons.Left)
             {
-                if (LastMode.Mode == 0)
+                if (LastMode.Mode == EditorMode.EM_OBJECT_EDIT)
                 {
                     if (e.Button == MouseButtons.Left)
                     {
@@ -504,7 +504,7 @@ namespace GameEditorPlugin.Win32.Editor
                         }
                     }
                 }
-                else if (LastMode.Mode == 1)
+                else if (LastMode.Mode == EditorMode.EM_TERRAIN_EDIT)
                 {
                     mouse_fill_terrain(e);
                 }
@@ -513,7 +513,7 @@ namespace GameEditorPlugin.Win32.Editor
             {
                 // With no button held, Ctrl turns the selection to face the cursor and Shift moves
                 // its origin onto the cursor. Ctrl wins when both are down.
-                if (LastMode.Mode == 0)
+                if (LastMode.Mode == EditorMode.EM_OBJECT_EDIT)
                 {
                     if (CommonFroms.Keyboard.IsCtrlDown)
                     {
