@@ -12,7 +12,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
-/// <summary>Local play, test play, quests, recording, replay and server play (J7-J12).</summary>
+/// <summary>Local play, test play, quests, recording, replay and server play.</summary>
 public class PlayTests
 {
     static RuntimeGameLocal Local(int scene = 1, BattleRecorder recorder = null, int actor = 0)
@@ -28,7 +28,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J7_LocalPlay_ActorMovesAndASkillKeyHurtsAnEnemy()
+    public void LocalPlay_ActorMovesAndASkillKeyHurtsAnEnemy()
     {
         var world = Local();
         var actor = world.Layer.Actor;
@@ -49,7 +49,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J9_TestPlay_UsesTheGivenActorTemplate_AndNamesAMissingOne()
+    public void TestPlay_UsesTheGivenActorTemplate_AndNamesAMissingOne()
     {
         Assert.Equal(6, Local(1, null, 6).Layer.Actor.Info.ID);
         Assert.Equal(1, Local(1, null, 0).Layer.Actor.Info.ID);
@@ -131,7 +131,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J7_Form_ClickOnAnItemPicksIt_ThenShiftDigitUsesIt()
+    public void Form_ClickOnAnItemPicksIt_ThenShiftDigitUsesIt()
     {
         var form = OpenLocal(new DirectoryInfo(TestData.Dir));
         try
@@ -155,7 +155,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J8_Quests_ReachTheClient_IncompleteOrCancelledInputSendsNothing()
+    public void Quests_ReachTheClient_IncompleteOrCancelledInputSendsNothing()
     {
         var form = OpenLocal(new DirectoryInfo(TestData.Dir));
         try
@@ -180,7 +180,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J10_Record_WritesTheLayersMessagesNextToTheDataFolder()
+    public void Record_WritesTheLayersMessagesNextToTheDataFolder()
     {
         var dir = TestData.CopyData();
         var form = OpenLocal(dir, true);
@@ -201,7 +201,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J11_Replay_BringsTheLayerToTheRecordedState()
+    public void Replay_BringsTheLayerToTheRecordedState()
     {
         var stream = new MemoryStream();
         var recorder = new BattleRecorder(TestData.Templates().Templates, 1, "t.rec");
@@ -236,7 +236,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J12_ServerPlay_ThePanelMovesTheActorInTheServersZone()
+    public void ServerPlay_ThePanelMovesTheActorInTheServersZone()
     {
         var form = new FormRuntimeGameServer();
         form.StartPlay(TestData.Dir, 1);

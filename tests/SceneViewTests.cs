@@ -12,7 +12,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
-// The scene view's jobs (J1-J6) as the example host drives them, then the rules they rest on.
+// The scene view's jobs as the example host drives them, then the rules they rest on.
 // The view's filter flags are static; the tests of one class run one after another.
 public class SceneViewTests
 {
@@ -29,7 +29,7 @@ public class SceneViewTests
     }
 
     [Fact]
-    public void J1_HostFindsPluginAndGetsItsSceneView()
+    public void HostFindsPluginAndGetsItsSceneView()
     {
         string dll = Path.Combine(Path.GetDirectoryName(typeof(SceneEditorPanel).Assembly.Location), "GameEditorPlugin.dll");
         Type type = Assembly.LoadFrom(dll).GetTypes().Single(t => !t.IsAbstract && typeof(IGameEditorPlugin).IsAssignableFrom(t));
@@ -52,7 +52,7 @@ public class SceneViewTests
     }
 
     [Fact]
-    public void J2_ShowsSceneObjectsFiltersAndOverlays()
+    public void ShowsSceneObjectsFiltersAndOverlays()
     {
         // a wall at column 11 splits the map; cell (3, 2) is red
         var d = new SceneViewDriver(z => { z.TerrainMatrix[3, 2] = Red; for (int y = 0; y < 15; y++) z.TerrainMatrix[11, y] = Green; });
@@ -111,7 +111,7 @@ public class SceneViewTests
     }
 
     [Fact]
-    public void J3_PickDragShiftMoveCtrlTurnDeselect()
+    public void PickDragShiftMoveCtrlTurnDeselect()
     {
         var d = new SceneViewDriver();
         d.Put(new UnitData { Name = "u1", X = 80, Y = 80 });
@@ -145,7 +145,7 @@ public class SceneViewTests
     }
 
     [Fact]
-    public void J4_WaypointsAddLinkUnlinkAddAndLink()
+    public void WaypointsAddLinkUnlinkAddAndLink()
     {
         var d = new SceneViewDriver();
         d.Filter("btn_ShowPoint");
@@ -177,7 +177,7 @@ public class SceneViewTests
     }
 
     [Fact]
-    public void J5_TerrainPaintingEraseAndBrushSize()
+    public void TerrainPaintingEraseAndBrushSize()
     {
         var d = new SceneViewDriver();
         d.Send(new MsgSetEditorMode { Mode = EditorMode.EM_TERRAIN_EDIT });
@@ -211,7 +211,7 @@ public class SceneViewTests
     }
 
     [Fact]
-    public void J6_CameraPanZoomLocate()
+    public void CameraPanZoomLocate()
     {
         var d = new SceneViewDriver();
         Assert.Equal(2, d.World.getCameraScale());

@@ -9,7 +9,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
-/// <summary>The A* tool (J13) and the collision tool (J14), through the forms' own code.</summary>
+/// <summary>The A* tool and the collision tool, through the forms' own code.</summary>
 public class ToolTests
 {
     const int BLOCK = 0x7F7F0000;
@@ -49,7 +49,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void J13_PathGoesAroundTheWall_NoneIntoAClosedBox()
+    public void Astar_PathGoesAroundTheWall_NoneIntoAClosedBox()
     {
         var display = AstarDisplay();
         var path = Find(display, 85, 45, false);
@@ -123,7 +123,7 @@ public class ToolTests
     }
 
     [Fact]
-    public void J14_EachCollisionTestMeetsJustInsideItsEdgeOnly()
+    public void Collision_EachCollisionTestMeetsJustInsideItsEdgeOnly()
     {
         var round = TestData.Get<Round>(collision, "s_round");
         round.x = 100; round.y = 100; round.r = 10;
