@@ -8,7 +8,7 @@ namespace CommonFroms.Utils
 {
     public class ConsoleOutput : Form
     {
-        private readonly TextBox text = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill, MaxLength = 0 };
+        private readonly TextBox outputBox = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill, MaxLength = 0 };
         private TextWriter oldOut;
 
         /// <summary>The form this window places itself beside (at its right edge, same top and height).</summary>
@@ -19,7 +19,7 @@ namespace CommonFroms.Utils
             Text = title;
             Width = 400;
             StartPosition = FormStartPosition.Manual;
-            Controls.Add(text);
+            Controls.Add(outputBox);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -44,7 +44,7 @@ namespace CommonFroms.Utils
         private void Append(string s)
         {
             if (IsDisposed || !IsHandleCreated) return;
-            BeginInvoke((Action)(() => { if (!text.IsDisposed) text.AppendText(s); }));
+            BeginInvoke((Action)(() => { if (!outputBox.IsDisposed) outputBox.AppendText(s); }));
         }
 
         private class BoxWriter : TextWriter

@@ -113,7 +113,7 @@ namespace CommonAI.RTS.Manhattan
                 HashSet<MSpaceNode> closed = new HashSet<MSpaceNode>();
                 MinHeap heap = new MinHeap();
                 g[s] = 0;
-                heap.Push(Hint(s, d), s.SY * sxcount + s.SX);
+                heap.Push(AnchorHeuristic(s, d), s.SY * sxcount + s.SX);
                 while (heap.Count > 0)
                 {
                     int id = heap.Pop();
@@ -126,7 +126,7 @@ namespace CommonAI.RTS.Manhattan
                         if (closed.Contains(link.Key) || (g.TryGetValue(link.Key, out old) && old <= ng)) continue;
                         g[link.Key] = ng;
                         from[link.Key] = cur;
-                        heap.Push(ng + Hint(link.Key, d), link.Key.SY * sxcount + link.Key.SX);
+                        heap.Push(ng + AnchorHeuristic(link.Key, d), link.Key.SY * sxcount + link.Key.SX);
                     }
                 }
                 if (!closed.Contains(d)) return null;
@@ -144,7 +144,7 @@ namespace CommonAI.RTS.Manhattan
                 return ret;
             }
 
-            private static int Hint(MSpaceNode a, MSpaceNode b)
+            private static int AnchorHeuristic(MSpaceNode a, MSpaceNode b)
             {
                 return Heuristic(a.AnchorNode.BX, a.AnchorNode.BY, b.AnchorNode.BX, b.AnchorNode.BY);
             }

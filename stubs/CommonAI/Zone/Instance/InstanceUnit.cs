@@ -146,7 +146,7 @@ namespace CommonAI.Zone.Instance
             }
             else if (a is UnitFaceToAction)
             {
-                Direction = MathDirection(((UnitFaceToAction)a).X, ((UnitFaceToAction)a).Y);
+                Direction = DirectionTo(((UnitFaceToAction)a).X, ((UnitFaceToAction)a).Y);
             }
             else if (a is UnitGuardAction)
             {
@@ -188,7 +188,7 @@ namespace CommonAI.Zone.Instance
                 CurrentState = UnitActionStatus.Normal;
         }
 
-        private float MathDirection(float x, float y)
+        private float DirectionTo(float x, float y)
         {
             return (x == X && y == Y) ? Direction : CommonLang.Vector.MathVector.getDegree(x - X, y - Y);
         }
@@ -202,7 +202,7 @@ namespace CommonAI.Zone.Instance
             if (IsDead || !Info.AllSkills().Exists(s => s.SkillID == skillID)) return false;
             SkillTemplate skill = Parent.Templates.getSkill(skillID);
             if (skill == null || skill_cd.Get(skillID) > 0 || MP < skill.CostMP) return false;
-            Direction = MathDirection(x, y);
+            Direction = DirectionTo(x, y);
             skill_cd.Put(skillID, skill.CoolDownMS);
             MP -= skill.CostMP;
             CurrentState = UnitActionStatus.Attack;
@@ -348,7 +348,7 @@ namespace CommonAI.Zone.Instance
             float reach = GetSkillAttackRange(skill) + target.Info.BodyHitSize;
             if (DistanceTo(target.X, target.Y) <= reach)
             {
-                Direction = MathDirection(target.X, target.Y);
+                Direction = DirectionTo(target.X, target.Y);
                 LaunchSkill(skill.ID, target, target.X, target.Y);
                 return true;
             }
@@ -381,7 +381,7 @@ namespace CommonAI.Zone.Instance
         {
             float d = DistanceTo(x, y);
             if (d <= Math.Max(stopAt, 0.01f)) return true;
-            Direction = MathDirection(x, y);
+            Direction = DirectionTo(x, y);
             float go = Math.Min(step, d - stopAt);
             bool moved = tryMove((float)Math.Cos(Direction) * go, (float)Math.Sin(Direction) * go);
             if (CurrentState != UnitActionStatus.Attack) CurrentState = UnitActionStatus.Move;

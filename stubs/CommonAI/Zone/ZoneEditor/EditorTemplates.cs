@@ -77,15 +77,6 @@ namespace CommonAI.Zone.ZoneEditor
             using (StringReader r = new StringReader(xml)) return (T)GetSerializer(typeof(T)).Deserialize(r);
         }
 
-        public static string DataToXML<T>(T data)
-        {
-            using (StringWriter w = new StringWriter())
-            {
-                GetSerializer(typeof(T)).Serialize(w, data);
-                return w.ToString();
-            }
-        }
-
         internal static XmlSerializer GetSerializer(Type type)
         {
             lock (serializers)
