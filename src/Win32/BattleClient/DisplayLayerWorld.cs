@@ -51,7 +51,7 @@ namespace GameEditorPlugin.Win32.BattleClient
         private readonly List<DisplayGameFlag> flags = new List<DisplayGameFlag>();
         private readonly List<FloatingLog> logs = new List<FloatingLog>();
         private readonly Font log_font = new Font("微软雅黑", 10, FontStyle.Bold);
-        private readonly Brush log_brush = new SolidBrush(Color.Yellow);
+        private readonly SolidBrush log_brush = new SolidBrush(Color.Yellow);
         private int pass_ms;
         private KeyFilter key_filter;
 
@@ -169,7 +169,7 @@ namespace GameEditorPlugin.Win32.BattleClient
                     SizeF size = g.MeasureString(log.Text, log_font);
                     float sx = worldToScreenX(log.X) - size.Width / 2;
                     float sy = worldToScreenY(log.Y) - size.Height - 20 - (1 - a) * 40;
-                    using (Brush b = new SolidBrush(Color.FromArgb((int)(255 * a), ((SolidBrush)log_brush).Color)))
+                    using (Brush b = new SolidBrush(Color.FromArgb((int)(255 * a), log_brush.Color)))
                     {
                         g.DrawString(log.Text, log_font, b, sx, sy);
                     }
