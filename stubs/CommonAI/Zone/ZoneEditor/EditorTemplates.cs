@@ -13,16 +13,12 @@ namespace CommonAI.Zone.ZoneEditor
         private readonly Dictionary<int, string> scene_cache = new Dictionary<int, string>();
 
         public string DataDir { get; private set; }
-        public MessageCodec Codec { get; private set; }
-        /// <summary>Opened by the editor (rather than by a game).</summary>
-        public bool IsEditor { get; private set; }
         public TemplateManager Templates { get; private set; }
 
+        /// <summary>The codec and the editor flag are the callers'; the stand-in reads neither.</summary>
         public EditorTemplates(string data_dir, MessageCodec codec, bool is_editor)
         {
             this.DataDir = data_dir;
-            this.Codec = codec;
-            this.IsEditor = is_editor;
         }
 
         /// <summary>
